@@ -170,6 +170,27 @@ public class AdManager : MonoBehaviour
 
         InMobiPlugin inMobiPlugin = new InMobiPlugin("YOUR_INMOBI_ACCOUNT_ID");
 
+        Maio.Start(MaioMediaId);
+        Maio.OnFinishedAd += OnFinishedAdMaio;
+        Maio.OnClosedAd += OnClosedAdMaio;
+        Maio.OnFailed += OnFailedMaio;
+
+        Advertisement.Initialize(UnityAdsId);
+
+        MobileAds.Initialize(AdMobAppId);
+        AdMobRewardVideo = RewardBasedVideoAd.Instance;
+        AdMobRewardVideo.OnAdLoaded += OnLoadedAdMob;
+        AdMobRewardVideo.OnAdFailedToLoad += OnFailedAdMobReward;
+        AdMobRewardVideo.OnAdRewarded += OnFinishedAdMob;
+        AdMobRewardVideo.OnAdClosed += OnClosedAdMob;
+        AdMobrequestR = CreateAdMobRequest();
+        AdMobRewardVideo.LoadAd(AdMobrequestR, AdMobReward);
+
+        AdMobInterstitialAd = new InterstitialAd(AdMobIntId);
+        AdMobInterstitialAd.OnAdClosed += OnFinishedAdMobInterstitial;
+        AdMobrequestI = CreateAdMobRequest();
+        AdMobInterstitialAd.LoadAd(AdMobrequestI);
+
         // Register the callback to receive sceneLoaded events
         SceneManager.sceneLoaded += OnSceneLoaded;
         // sceneLoaded does not fire for the scene already active when Start runs, so that scene is

@@ -59,6 +59,7 @@ public class AnalyticsManager : MonoBehaviour
 
     public static void SendEventData(string eventName, IDictionary<string, object> sendData)
     {
+        Analytics.CustomEvent(eventName, sendData);
     }
 
     /// <summary>

@@ -937,8 +937,7 @@ public class GameManager : MonoBehaviour
 		textBoxList[0].GetComponent<MeshRenderer>().enabled = false;
 		yield return new WaitForEndOfFrame();	// 本文が画面外にいるときに1文字目のディレィが終了するとカックンなるの防止
 		textBoxList[0].GetComponent<MeshRenderer>().enabled = true;
-		// Substring(0, i) with i below the length never shows the last character.
-		for(int i = 0; i < input.Length; ++i)
+		for(int i = 0; i <= input.Length; ++i)
 		{
 			foreach(TextMesh textmesh in textBoxList)
 			{

@@ -18,7 +18,7 @@ public class HintController : DialogController
     public GameObject DisableFilter;
 
     // Use this for initialization
-    void Start()
+    protected void Start()
     {
         base.Start();
         UpdateAdStateOnce();
