@@ -86,7 +86,7 @@ namespace Player
             MakeAudio("ClickSound2", null, "Sound/se002", false);
             MakeAudio("CloseSound", null, "Sound/se003", false);
             // The canvas follows the camera, 100 canvas units to a world unit.
-            GameObject canvas = Make("Canvas", camera.transform, typeof(Canvas), typeof(DialogBuilder));
+            GameObject canvas = Make("Canvas", camera.transform, typeof(Canvas));
             canvas.transform.localPosition = new Vector3(0, 0, 10);
             canvas.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
             canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 1920);
@@ -121,7 +121,7 @@ namespace Player
             GameObject managerObject = Make("GameManager", null, typeof(AudioSource));
             GameManager manager = managerObject.AddComponent<GameManager>();
             managerObject.AddComponent<StageMaker>().StageNum = stageNum;
-            DialogBuilder builder = canvas.GetComponent<DialogBuilder>();
+            DialogBuilder builder = canvas.gameObject.AddComponent<DialogBuilder>();
             SetDialogs(builder, canvas, dialog0);
             manager.DialogBldr = builder;
             manager.CommentPrefab = Resources.Load<GameObject>("Prefabs/Comment");
@@ -176,6 +176,16 @@ namespace Player
             MakeUI("Progress", guide.transform, 200, 0, 160, 80, typeof(Text));
             MakeUI("NewLabel", guide.transform, -200, 50, 120, 60, typeof(Image));
             list.CharacterGuideButton = guide.gameObject;
+
+            // A worker button (ButtonController) whose parent's builder opens the worker dialog as
+            // dialog 0; value 16 reads the comic.
+            GameObject workers = MakeUI("WorkerButtons", canvas, 0, 820, 1080, 150);
+            SetDialogs(workers.AddComponent<DialogBuilder>(), canvas, "WorkerDialog");
+            GameObject comic = MakeUI("ComicButton", workers.transform, 400, 0, 200, 120, typeof(Image), typeof(Button), typeof(ButtonController));
+            ButtonController comicButton = comic.GetComponent<ButtonController>();
+            comicButton.ButtonValue = 16;
+            comicButton.NewLabel = MakeUI("NewLabel", comic.transform, -80, 40, 80, 40, typeof(Image));
+            comic.GetComponent<Button>().onClick.AddListener(comicButton.OnClickWorkerButton);
         }
 
         static void BuildMainStage(Transform canvas)

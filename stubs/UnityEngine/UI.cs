@@ -143,8 +143,9 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// Active, enabled raycast-target graphics whose rectangle holds the screen point, topmost
-        /// first: a higher canvas sortingOrder, then later in the hierarchy, draws on top.
+        /// Active, enabled raycast-target graphics of enabled canvases whose rectangle holds the
+        /// screen point, topmost first: a higher canvas sortingOrder, then later in the hierarchy,
+        /// draws on top.
         /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
@@ -165,6 +166,7 @@ namespace UnityEngine.EventSystems
                     Vector2 p = eventData.position;
                     if (p.x < min.x || p.x > max.x || p.y < min.y || p.y > max.y) continue;
                     Canvas canvas = graphic.GetComponentInParent<Canvas>();
+                    if (canvas != null && !canvas.enabled) continue;
                     long key = (long)(canvas != null ? canvas.sortingOrder : 0) * 1000000 + order;
                     hits.Add(new KeyValuePair<long, GameObject>(key, graphic.gameObject));
                 }
@@ -207,7 +209,15 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = string.Empty;
+        string value = string.Empty;
+
+        /// <summary>Like Unity, null is kept as an empty string.</summary>
+        public string text
+        {
+            get { return value; }
+            set { this.value = value ?? string.Empty; }
+        }
+
         public Font font;
         public int fontSize = 14;
         public float lineSpacing = 1;
