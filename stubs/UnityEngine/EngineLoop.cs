@@ -91,6 +91,7 @@ namespace UnityEngine
             awakeSuspended = 0;
             Physics2D.Reset();
             RemoteSettings.Reset();
+            Analytics.Analytics.Reset();
             Time.Reset();
             Input.EndFrame();
         }

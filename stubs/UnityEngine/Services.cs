@@ -112,6 +112,8 @@ namespace UnityEngine.Analytics
     {
         static string userId = string.Empty;
 
+        internal static void Reset() { userId = string.Empty; }
+
         public static AnalyticsResult SetUserId(string id)
         {
             userId = id;

@@ -1,5 +1,5 @@
 // Plug-in stand-in for Unity Ads: prints each call; an initialized game is ready, and a shown
-// video reports Finished.
+// video reports Finished on the next frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -34,7 +34,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions showOptions)
         {
             Console.WriteLine("[UnityAds] Show " + placementId);
-            if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+            if (showOptions != null && showOptions.resultCallback != null) PluginDispatcher.Post(() => showOptions.resultCallback(ShowResult.Finished));
         }
     }
 }

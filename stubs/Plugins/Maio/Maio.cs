@@ -1,5 +1,5 @@
 // Plug-in stand-in for the maio video network: prints each call; a started zone can show, and a
-// shown video finishes unskipped, then closes.
+// shown video finishes unskipped, then closes, on the next frame.
 using System;
 
 public static class Maio
@@ -35,7 +35,10 @@ public static class Maio
     public static void Show(string zoneId)
     {
         Console.WriteLine("[Maio] Show " + zoneId);
-        if (OnFinishedAd != null) OnFinishedAd(zoneId, 30, false, string.Empty);
-        if (OnClosedAd != null) OnClosedAd(zoneId);
+        PluginDispatcher.Post(() =>
+        {
+            if (OnFinishedAd != null) OnFinishedAd(zoneId, 30, false, string.Empty);
+            if (OnClosedAd != null) OnClosedAd(zoneId);
+        });
     }
 }

@@ -1,5 +1,5 @@
 // Plug-in stand-in for the TGSDK rewarded-video network: prints each call and answers through the
-// game's callback (a shown video counts as watched).
+// game's callback on the next frame (a shown video counts as watched).
 using System;
 
 namespace Together
@@ -29,7 +29,10 @@ namespace Together
         public static void ShowAd(string sceneId)
         {
             Console.WriteLine("[TGSDK] ShowAd " + sceneId);
-            if (AdRewardSuccessCallback != null) AdRewardSuccessCallback(sceneId);
+            PluginDispatcher.Post(() =>
+            {
+                if (AdRewardSuccessCallback != null) AdRewardSuccessCallback(sceneId);
+            });
         }
     }
 }

@@ -1,5 +1,5 @@
 // Plug-in stand-in for Google Mobile Ads: prints each call; an ad is loaded after LoadAd, and Show
-// raises the network's events (rewarded, closed) at once.
+// raises the network's events (rewarded, closed) on the next frame.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -66,7 +66,10 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("[AdMob] Interstitial Show " + unitId);
             loaded = false;
-            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            PluginDispatcher.Post(() =>
+            {
+                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            });
         }
 
         public void Destroy()
@@ -92,7 +95,6 @@ namespace GoogleMobileAds.Api
             unitId = adUnitId;
             Console.WriteLine("[AdMob] RewardVideo LoadAd " + adUnitId);
             loaded = true;
-            if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
         }
 
         public bool IsLoaded() { return loaded; }
@@ -101,8 +103,11 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("[AdMob] RewardVideo Show " + unitId);
             loaded = false;
-            if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
-            if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            PluginDispatcher.Post(() =>
+            {
+                if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                if (OnAdClosed != null) OnAdClosed(this, EventArgs.Empty);
+            });
         }
     }
 }
