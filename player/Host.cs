@@ -37,7 +37,7 @@ namespace Player
 
         /// <summary>
         /// Runs a second and a half of frames, then on while a scene change, a fade, a dialog's slide
-        /// or a "Waiting" event is under way, for at most ten seconds.
+        /// or clip or a "Waiting" event is under way, for at most ten seconds.
         /// </summary>
         public static void Settle()
         {
@@ -50,7 +50,8 @@ namespace Player
             if (EngineLoop.SceneLoadPending || GameObject.Find("FadeScreen(Clone)") != null) return true;
             foreach (DialogController dialog in FindAll<DialogController>())
             {
-                if (dialog.IsShowing || dialog.IsClosing) return true;
+                Animator animator = dialog.GetComponent<Animator>();
+                if (dialog.IsShowing || dialog.IsClosing || (animator != null && animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)) return true;
             }
             GameObject manager = GameObject.Find("GameManager");
             return manager != null && manager.GetComponent<GameManager>().EventState == "Waiting";
@@ -102,10 +103,12 @@ namespace Player
             return Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
-        /// <summary>Mouse down, up and up-as-button on the object, as UnitTestCommon taps.</summary>
+        /// <summary>Mouse down, up and up-as-button on an object with an enabled collider, as UnitTestCommon taps.</summary>
         public static void Tap(string name)
         {
             GameObject target = Find(name);
+            Collider2D collider = target.GetComponent<Collider2D>();
+            if (collider == null || !collider.enabled) throw new ArgumentException(name + " cannot be tapped");
             Input.PressMouseButton(ScreenPoint(target));
             target.SendMessage("OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
             target.SendMessage("OnMouseUp", null, SendMessageOptions.DontRequireReceiver);

@@ -84,7 +84,6 @@ public static class StageDataList
         {""id"":902,""fileName"":""s09_pond"",""position"":{""x"":0,""y"":1},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}},
         {""id"":903,""fileName"":""s09_boat"",""position"":{""x"":0,""y"":-6},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}}],
         ""conditionActionSet"":[
-        {""condition"":[""INIT"","""","""",""0""],""actionList"":[{""action"":""show_subtitle"",""state"":"""",""parameters"":[""1"","""",""Stg9_239"",""0,-1"",""0,0,0""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg9_48"",""20"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""wait"",""state"":""Waiting"",""parameters"":[""0"","""",""1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""9""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 10

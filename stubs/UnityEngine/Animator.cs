@@ -24,6 +24,11 @@ namespace UnityEngine
         public List<AnimationEvent> events = new List<AnimationEvent>();
     }
 
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime;
+    }
+
     public class Animator : Behaviour
     {
         public float speed = 1;
@@ -58,6 +63,12 @@ namespace UnityEngine
             {
                 while (nextEvent < current.events.Count && current.events[nextEvent].time < time) nextEvent++;
             }
+        }
+
+        /// <summary>Past 1 once the clip has played (or when nothing plays).</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { normalizedTime = current != null && current.length > 0 ? time / current.length : 1 };
         }
 
         public void SetTrigger(string name)
