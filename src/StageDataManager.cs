@@ -1,3 +1,4 @@
+// The game's stage data manager: stage, item, worker and hint data and their saved states.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

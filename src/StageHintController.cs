@@ -1,3 +1,4 @@
+// The game's hint list dialog for a stage or a worker.
 using UnityEngine;
 using UnityEngine.UI;
 

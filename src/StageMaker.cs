@@ -1,3 +1,4 @@
+// The game's stage builder: makes a stage's objects from its data and starts it.
 using UnityEngine;
 
 /// <summary>

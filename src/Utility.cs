@@ -1,3 +1,4 @@
+// The game's shared helpers on the main camera: screen units, scene changes, sounds and links.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

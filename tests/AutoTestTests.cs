@@ -1,3 +1,4 @@
+// Test of the game's automatic test run (J22).
 using System.IO;
 using System.Text.RegularExpressions;
 using Player;

@@ -1,3 +1,4 @@
+// Tests of dialogs pausing and resuming the stage (J21).
 using Player;
 using UnityEngine;
 using Xunit;

@@ -1,3 +1,4 @@
+// Tests of stage hints (J10) and the worker guide (J12).
 using Player;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+// Test of the launch (J1).
 using Player;
 using UnityEngine;
 using Xunit;

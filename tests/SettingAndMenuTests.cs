@@ -1,3 +1,4 @@
+// Tests of the settings (J13) and the menu (J15).
 using Player;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+// Tests of sharing (J14), the ending (J16), languages (J17), banners (J18) and links (J20).
 using System.IO;
 using Player;
 using UnityEngine;

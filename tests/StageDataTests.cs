@@ -1,3 +1,4 @@
+// Tests of the stage data manager's hint and worker rules.
 using UnityEngine;
 using Xunit;
 

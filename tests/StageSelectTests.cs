@@ -1,3 +1,4 @@
+// Tests of the stage list (J3) and the stage card (J4).
 using System.Collections.Generic;
 using Player;
 using UnityEngine;
