@@ -65,13 +65,11 @@ namespace Player
             return button;
         }
 
-        static AudioSource MakeAudio(string name, Transform parent, string clip, bool playOnAwake)
+        static void MakeSound(string name, string clip)
         {
-            AudioSource source = Make(name, parent, typeof(AudioSource)).GetComponent<AudioSource>();
-            source.playOnAwake = playOnAwake;
-            source.loop = playOnAwake;
-            source.clip = clip != null ? Resources.Load<AudioClip>(clip) : null;
-            return source;
+            AudioSource source = Make(name, null, typeof(AudioSource)).GetComponent<AudioSource>();
+            source.playOnAwake = false;
+            source.clip = Resources.Load<AudioClip>(clip);
         }
 
         /// <summary>Every scene: camera with Utility, event system, the UI sounds and the dialogs' canvas.</summary>
@@ -82,9 +80,9 @@ namespace Player
             camera.transform.position = new Vector3(0, 0, -10);
             camera.GetComponent<Camera>().orthographicSize = 9.6f;
             Make("EventSystem", null, typeof(EventSystem));
-            MakeAudio("ClickSound", null, "Sound/se001", false);
-            MakeAudio("ClickSound2", null, "Sound/se002", false);
-            MakeAudio("CloseSound", null, "Sound/se003", false);
+            MakeSound("ClickSound", "Sound/se001");
+            MakeSound("ClickSound2", "Sound/se002");
+            MakeSound("CloseSound", "Sound/se003");
             // The canvas follows the camera, 100 canvas units to a world unit.
             GameObject canvas = Make("Canvas", camera.transform, typeof(Canvas));
             canvas.transform.localPosition = new Vector3(0, 0, 10);

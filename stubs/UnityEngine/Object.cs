@@ -152,7 +152,6 @@ namespace UnityEngine
                     field.SetValue(target, CopyValue(field.GetValue(source), map));
                 }
             }
-            if (source is Transform) ((Transform)target).CopyLocal((Transform)source);
         }
 
         internal static object CopyValue(object value, Dictionary<Object, Object> map)
