@@ -116,19 +116,15 @@ namespace UnityEngine
         public static bool supportsVibration { get { return false; } }
     }
 
+    /// <summary>A console has no vibrator or activity indicator: Vibrate prints, the indicator has no state.</summary>
     public static class Handheld
     {
-        public static bool activityIndicatorShown { get; private set; }
-
         public static void Vibrate()
         {
             Console.WriteLine("Vibrate");
         }
 
-        public static void StopActivityIndicator()
-        {
-            activityIndicatorShown = false;
-        }
+        public static void StopActivityIndicator() { }
     }
 
     /// <summary>Kept in PlayerPrefs.json under Application.persistentDataPath, written on every change.</summary>

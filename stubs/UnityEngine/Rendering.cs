@@ -53,8 +53,6 @@ namespace UnityEngine
         public byte[] bytes { get { return data; } }
     }
 
-    public enum TextureFormat { RGBA32 }
-
     public class Texture2D : Texture
     {
         Color[] pixels;
@@ -346,8 +344,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class AudioClip : Object

@@ -23,8 +23,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         /// <summary>Persistent calls (from the prefab) first, then listeners added at run time.</summary>
         public void Invoke()
         {
