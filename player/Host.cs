@@ -163,7 +163,8 @@ namespace Player
             foreach (TextMesh mesh in FindAll<TextMesh>())
             {
                 MeshRenderer renderer = mesh.GetComponent<MeshRenderer>();
-                if (mesh.text != string.Empty && (renderer == null || renderer.enabled)) text.AppendLine("  " + PathOf(mesh.gameObject) + ": " + mesh.text.Replace("\n", "\\n"));
+                string font = mesh.font != null && mesh.font != LanguageManager.GetDefaultFont() ? " (font " + mesh.font.name + ")" : string.Empty;
+                if (mesh.text != string.Empty && (renderer == null || renderer.enabled)) text.AppendLine("  " + PathOf(mesh.gameObject) + ": " + mesh.text.Replace("\n", "\\n") + font);
             }
             foreach (ItemListManager items in FindAll<ItemListManager>())
             {
@@ -189,6 +190,25 @@ namespace Player
                 if (collider.enabled && !collider.isTrigger && !tappable.Contains(collider.name)) tappable.Add(collider.name);
             }
             text.AppendLine("tappable: " + string.Join(", ", tappable));
+            text.AppendLine("objects:");
+            foreach (GameElementController element in FindAll<GameElementController>())
+            {
+                SpriteRenderer sprite = element.GetComponent<SpriteRenderer>();
+                string path = PathOf(element.gameObject);
+                if (sprite == null || element.name == "Comment(Clone)" || !path.Contains("/Stage/")) continue;
+                path = path.Substring(path.IndexOf("/Stage/") + 7);
+                Vector3 position = element.transform.position;
+                text.Append(string.Format("  {0} at ({1:0.##}, {2:0.##}) sprite {3} order {4}", path, position.x, position.y, sprite.sprite != null ? sprite.sprite.name : "-", sprite.sortingOrder));
+                Color color = sprite.material.color;
+                if (color != Color.white) text.Append(string.Format(" color {0:0.##},{1:0.##},{2:0.##},{3:0.##}", color.r, color.g, color.b, color.a));
+                Animator animator = element.GetComponent<Animator>();
+                AnimatorClipInfo[] clips = animator != null && animator.enabled ? animator.GetCurrentAnimatorClipInfo(0) : new AnimatorClipInfo[0];
+                if (clips.Length > 0) text.Append(" anim " + clips[0].clip.name);
+                text.AppendLine();
+            }
+            GameObject manager = GameObject.Find("GameManager");
+            AudioSource source = manager != null ? manager.GetComponent<AudioSource>() : null;
+            if (source != null && source.isPlaying) text.AppendLine("sound: " + (source.clip != null ? source.clip.name : "-") + (source.loop ? " (loop)" : string.Empty));
             return text.ToString();
         }
 

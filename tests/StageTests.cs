@@ -98,15 +98,41 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void WithEverySlotFullTheItemCannotBeTaken()
+    public void WithEverySlotFullASixthCoinIsRefusedAndStays()
     {
-        StartStage(2);
-        ItemListManager items = Manager.ItemListMgr;
-        foreach (int id in new[] { 36, 37, 41, 42, 241 }) Assert.True(items.SetItem(id));
-        Host.Tap("GameObject2");
+        StartStage(15);
+        foreach (string coin in new[] { "GameObject3", "GameObject5", "GameObject6", "GameObject7", "GameObject8" })
+        {
+            Host.Tap(coin);
+            Host.Click("ItemDialog(Clone)/Close");
+        }
+        Host.Tap("GameObject9");
         Assert.NotNull(GameObject.Find("ItemDisable(Clone)"));
-        Assert.Null(GameObject.Find("Item3"));
         Assert.Null(GameObject.Find("ItemDialog(Clone)"));
+        Assert.True(Host.Find("GameObject9").activeSelf);
+        Assert.Null(GameObject.Find("GameObject3"));
+    }
+
+    [Fact]
+    public void TheTweetIsTypedToItsLastCharacterBeforeTheClear()
+    {
+        StartStage(5);
+        Host.Tap("GameObject2");
+        Host.Tap("GameObject3");
+        Assert.Equal(LanguageManager.Get("Stg5_10"), Get<TextMesh>("GameObject3/Text").text);
+        Assert.NotNull(GameObject.Find("ClearDialog(Clone)"));
+    }
+
+    [Fact]
+    public void TwoWorkersFoundInOneStageTakeTheSecondAndThirdIcons()
+    {
+        StartStage(7);
+        Host.Tap("GameObject1");
+        Host.Click("ItemDialog(Clone)/Close");
+        Host.Drag("Item41", "GameObject2");
+        Assert.False(Host.Find("ClearDialog(Clone)").transform.Find("NewWorker1").gameObject.activeSelf);
+        Assert.Equal("icon7", Get<Image>("ClearDialog(Clone)/NewWorker2").sprite.name);
+        Assert.Equal("icon11", Get<Image>("ClearDialog(Clone)/NewWorker3").sprite.name);
     }
 
     [Fact]

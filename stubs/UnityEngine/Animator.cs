@@ -20,13 +20,20 @@ namespace UnityEngine
 
     public class AnimationClip
     {
+        public string name;
         public float length;
+        public bool isLooping;
         public List<AnimationEvent> events = new List<AnimationEvent>();
     }
 
     public struct AnimatorStateInfo
     {
         public float normalizedTime;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
     }
 
     public class Animator : Behaviour
@@ -71,6 +78,11 @@ namespace UnityEngine
             return new AnimatorStateInfo { normalizedTime = current != null && current.length > 0 ? time / current.length : 1 };
         }
 
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            return current != null ? new[] { new AnimatorClipInfo { clip = current } } : new AnimatorClipInfo[0];
+        }
+
         public void SetTrigger(string name)
         {
             string state;
@@ -89,7 +101,13 @@ namespace UnityEngine
                 gameObject.SendMessage(e.functionName, e.argument, SendMessageOptions.DontRequireReceiver);
                 if (destroyed || gameObject.destroyed) return;
             }
-            if (current == playing && time >= playing.length && nextEvent >= playing.events.Count) current = null;
+            if (current != playing || time < playing.length || nextEvent < playing.events.Count) return;
+            if (!playing.isLooping || playing.length <= 0) current = null;
+            else
+            {
+                time -= playing.length;
+                nextEvent = 0;
+            }
         }
     }
 }

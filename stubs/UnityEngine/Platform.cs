@@ -113,10 +113,10 @@ namespace UnityEngine
     {
         public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
         public static string deviceModel { get { return Environment.MachineName; } }
-        public static bool supportsVibration { get { return false; } }
+        public static bool supportsVibration { get { return true; } }
     }
 
-    /// <summary>A console has no vibrator or activity indicator: Vibrate prints, the indicator has no state.</summary>
+    /// <summary>The console stands in for the vibrator (Vibrate prints); the activity indicator has no state.</summary>
     public static class Handheld
     {
         public static void Vibrate()

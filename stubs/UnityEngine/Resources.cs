@@ -213,7 +213,9 @@ namespace UnityEngine
                 case "clips":
                     foreach (JsonProperty clip in json.EnumerateObject())
                     {
-                        AnimationClip data = new AnimationClip { length = clip.Value.GetProperty("length").GetSingle() };
+                        AnimationClip data = new AnimationClip { name = clip.Name, length = clip.Value.GetProperty("length").GetSingle() };
+                        JsonElement loop;
+                        data.isLooping = clip.Value.TryGetProperty("loop", out loop) && loop.GetBoolean();
                         JsonElement events;
                         if (clip.Value.TryGetProperty("events", out events))
                         {
