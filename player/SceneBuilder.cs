@@ -242,6 +242,9 @@ namespace Player
         static void BuildEnding(Transform canvas)
         {
             BuildGameManager(canvas, 25, "EndingScreen");
+            GameObject loading = Make("LoadingIndicator", canvas);
+            GameObject indicator = MakeUI("Indicator", loading.transform, 0, 0, 200, 200, typeof(Image), typeof(Loading));
+            indicator.SetActive(false);
         }
     }
 }
