@@ -231,7 +231,7 @@ namespace Player
             report.ReportImage = new GameObject[2];
             report.ReportImage[0] = MakeUI("ReportImage", canvas, 0, -200, 900, 900, typeof(Image));
             report.ReportImage[1] = MakeUI("ReportImageAd", canvas, 0, -200, 900, 900, typeof(Image));
-            report.DailyReportTextUI = MakeUI("DailyReportText", report.ReportImage[0].transform, 0, 0, 800, 800, typeof(Text)).GetComponent<Text>();
+            report.DailyReportTextUI = MakeUI("DailyReportText", canvas, 0, -200, 800, 800, typeof(Text)).GetComponent<Text>();
             MakeUI("Writing", canvas, 0, 800, 600, 100, typeof(LocalizedText)).GetComponent<LocalizedText>().key = "daily_report_1";
 
             GameObject dialog = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/StageDialog"), canvas);
