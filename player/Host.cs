@@ -116,15 +116,32 @@ namespace Player
             Settle();
         }
 
-        /// <summary>A click through the event system on a Button found by name or path.</summary>
+        /// <summary>A click through the event system on a Button found by name or path, refused when another object covers it.</summary>
         public static void Click(string path)
         {
             GameObject target = Find(path);
             if (target.GetComponent<Button>() == null) throw new ArgumentException(path + " is not a button");
+            GameObject top = Reached(target);
+            if (top != target) throw new ArgumentException(path + " is covered by " + (top == null ? "nothing" : top.name));
             Input.PressMouseButton(ScreenPoint(target));
             PointerEventData pointer = new PointerEventData(EventSystem.current);
             ExecuteEvents.Execute<IPointerClickHandler>(target, pointer, (handler, data) => handler.OnPointerClick((PointerEventData)data));
             Settle();
+        }
+
+        /// <summary>
+        /// What a tap at the object's point reaches, as UnitTestCommon clicks: the topmost raycast
+        /// hit, a graphic inside a button counting as the button.
+        /// </summary>
+        static GameObject Reached(GameObject go)
+        {
+            PointerEventData pointer = new PointerEventData(EventSystem.current);
+            pointer.position = ScreenPoint(go);
+            List<RaycastResult> hits = new List<RaycastResult>();
+            EventSystem.current.RaycastAll(pointer, hits);
+            if (hits.Count == 0) return null;
+            Button button = hits[0].gameObject.GetComponentInParent<Button>();
+            return button != null ? button.gameObject : hits[0].gameObject;
         }
 
         /// <summary>Down on the item, move it onto the target, a frame for the hit, then up.</summary>
@@ -180,7 +197,7 @@ namespace Player
                 string path = paths[n++];
                 int count = paths.FindAll(p => p == path).Count;
                 string number = count > 1 ? "#" + paths.GetRange(0, n).FindAll(p => p == path).Count : string.Empty;
-                if (button.interactable && button.enabled && Visible(button.gameObject)) buttons.Add(path + number);
+                if (button.interactable && button.enabled && Visible(button.gameObject) && Reached(button.gameObject) == button.gameObject) buttons.Add(path + number);
             }
             text.AppendLine("buttons: " + string.Join(", ", buttons));
             List<string> tappable = new List<string>();

@@ -38,4 +38,16 @@ public class DialogTests : GameTest
         Host.Click("MenuDialog(Clone)/Close");
         Assert.Equal(1, Time.timeScale);
     }
+
+    [Fact]
+    public void AButtonUnderAnOpenDialogIsNeitherListedNorPressed()
+    {
+        Start("StageSelect");
+        Host.Click("StageButton(Clone)#1");
+        Assert.Equal("StageButton(Clone)#1 is covered by Title", Assert.Throws<System.ArgumentException>(() => Host.Click("StageButton(Clone)#1")).Message);
+        Assert.DoesNotContain("StageButton", Host.Show());
+
+        Host.Click("StageDialog(Clone)/Back");
+        Assert.Contains("StageButton", Host.Show());
+    }
 }
