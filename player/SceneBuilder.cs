@@ -175,8 +175,8 @@ namespace Player
             MakeUI("NewLabel", guide.transform, -200, 50, 120, 60, typeof(Image));
             list.CharacterGuideButton = guide.gameObject;
 
-            // A worker button (ButtonController) whose parent's builder opens the worker dialog as
-            // dialog 0; value 16 reads the comic.
+            // Worker buttons (ButtonController) whose parent's builder opens their dialogs: the comic
+            // (value 16) in the worker dialog, dialog 0; a locked worker's hint list.
             GameObject workers = MakeUI("WorkerButtons", canvas, 0, 820, 1080, 150);
             SetDialogs(workers.AddComponent<DialogBuilder>(), canvas, "WorkerDialog");
             GameObject comic = MakeUI("ComicButton", workers.transform, 400, 0, 200, 120, typeof(Image), typeof(Button), typeof(ButtonController));
@@ -184,6 +184,10 @@ namespace Player
             comicButton.ButtonValue = 16;
             comicButton.NewLabel = MakeUI("NewLabel", comic.transform, -80, 40, 80, 40, typeof(Image));
             comic.GetComponent<Button>().onClick.AddListener(comicButton.OnClickWorkerButton);
+            GameObject worker = MakeUI("WorkerButton", workers.transform, 160, 0, 200, 120, typeof(Image), typeof(Button), typeof(ButtonController));
+            ButtonController workerButton = worker.GetComponent<ButtonController>();
+            workerButton.ButtonValue = 1;
+            worker.GetComponent<Button>().onClick.AddListener(workerButton.OnClickWorkerButtonClosed);
         }
 
         static void BuildMainStage(Transform canvas)
