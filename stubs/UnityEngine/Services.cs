@@ -47,7 +47,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>An HTTP GET that runs in the background.</summary>
+    /// <summary>
+    /// An HTTP GET that runs in the background. isDone waits for the answer (or the failure), so
+    /// no engine frame passes before it and the outcome depends only on the server.
+    /// </summary>
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
@@ -58,7 +61,7 @@ namespace UnityEngine
             request = client.GetByteArrayAsync(url);
         }
 
-        public bool isDone { get { return request.IsCompleted; } }
+        public bool isDone { get { return ((IAsyncResult)request).AsyncWaitHandle.WaitOne(); } }
 
         public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
     }
