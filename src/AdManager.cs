@@ -339,6 +339,7 @@ public class AdManager : MonoBehaviour
 
     public void LoadBanner()
     {
+        HideBanner();
         bannerView = new InMobiAds.Api.BannerAd("YOUR_INMOBI_BANNER_PLACEMENT_ID", (int)Utility.ConvertPixelDp(Screen.width, true), GetAdbannerHeightDp(), (int)AdPositionType.TOP_CENTER);
         bannerView.OnAdLoadFailed += HandleAdLoadFailed;
         bannerView.LoadAd();

@@ -41,6 +41,30 @@ public class AdsAndAnalyticsTests : GameTest
         Assert.Contains("\tcategory1=No.10", log);
     }
 
+    static int LiveBanners(string output)
+    {
+        return System.Text.RegularExpressions.Regex.Matches(output, "LoadAd YOUR_INMOBI_BANNER").Count - System.Text.RegularExpressions.Regex.Matches(output, "DestroyAd YOUR_INMOBI_BANNER").Count;
+    }
+
+    [Fact]
+    public void OneBannerShowsAtLaunchAndNoneIsLeftOnStage8()
+    {
+        Seed("ShowOpeningl", 1);
+        Seed("ClearStage", 7);
+        string output = Output(() => Start());
+        Assert.Equal(1, LiveBanners(output));
+
+        output += Output(() =>
+        {
+            Host.Tap("GameObject3");
+            Host.Tap("GameObject33");
+            Host.Click("StageButton(Clone)#3");
+            Host.Click("StageDialog(Clone)/Buttons/Start");
+        });
+        Assert.Equal(8, StageDataManager.SelectedStageNum);
+        Assert.Equal(0, LiveBanners(output));
+    }
+
     [Fact]
     public void TheInterstitialNetworkIsDrawnByTheRemoteWeights()
     {
