@@ -272,6 +272,7 @@ public class AdManager : MonoBehaviour
             {
                 i.enabled = true;
             }
+            caracolu.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             caracolu.GetComponentInChildren<Button>().onClick.AddListener(Camera.main.GetComponent<Utility>().OpenUrlCaracolu);
         }
         else

@@ -108,6 +108,17 @@ public class ShareEndingLanguageTests : GameTest
     }
 
     [Fact]
+    public void AfterARetryTheStage8LinkOpensItsPageOnce()
+    {
+        StartStage(8);
+        Host.Click("MenuButton");
+        Host.Click("MenuDialog(Clone)/Retry");
+        Assert.Equal("MainStage", Scene);
+        string output = Output(() => Host.Click("AdCaracolu/Link"));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "OpenURL"));
+    }
+
+    [Fact]
     public void AResultDialogShowsTheRectangleAndMovesItsLayoutUntilTheSceneChanges()
     {
         Seed("ShowTutorial", 1);

@@ -23,6 +23,9 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
 
+        /// <summary>Like Unity, removes the listeners added at run time, not the persistent calls.</summary>
+        public void RemoveAllListeners() { listeners.Clear(); }
+
         /// <summary>Persistent calls (from the prefab) first, then listeners added at run time.</summary>
         public void Invoke()
         {
