@@ -175,8 +175,8 @@ namespace Player
             MakeUI("NewLabel", guide.transform, -200, 50, 120, 60, typeof(Image));
             list.CharacterGuideButton = guide.gameObject;
 
-            // A worker button (ButtonController) whose parent's builder opens the worker dialog as
-            // dialog 0; value 16 reads the comic.
+            // Worker buttons (ButtonController) whose parent's builder opens their dialogs: the comic
+            // (value 16) in the worker dialog, dialog 0; a locked worker's hint list.
             GameObject workers = MakeUI("WorkerButtons", canvas, 0, 820, 1080, 150);
             SetDialogs(workers.AddComponent<DialogBuilder>(), canvas, "WorkerDialog");
             GameObject comic = MakeUI("ComicButton", workers.transform, 400, 0, 200, 120, typeof(Image), typeof(Button), typeof(ButtonController));
@@ -184,6 +184,10 @@ namespace Player
             comicButton.ButtonValue = 16;
             comicButton.NewLabel = MakeUI("NewLabel", comic.transform, -80, 40, 80, 40, typeof(Image));
             comic.GetComponent<Button>().onClick.AddListener(comicButton.OnClickWorkerButton);
+            GameObject worker = MakeUI("WorkerButton", workers.transform, 160, 0, 200, 120, typeof(Image), typeof(Button), typeof(ButtonController));
+            ButtonController workerButton = worker.GetComponent<ButtonController>();
+            workerButton.ButtonValue = 1;
+            worker.GetComponent<Button>().onClick.AddListener(workerButton.OnClickWorkerButtonClosed);
         }
 
         static void BuildMainStage(Transform canvas)
@@ -231,7 +235,7 @@ namespace Player
             report.ReportImage = new GameObject[2];
             report.ReportImage[0] = MakeUI("ReportImage", canvas, 0, -200, 900, 900, typeof(Image));
             report.ReportImage[1] = MakeUI("ReportImageAd", canvas, 0, -200, 900, 900, typeof(Image));
-            report.DailyReportTextUI = MakeUI("DailyReportText", report.ReportImage[0].transform, 0, 0, 800, 800, typeof(Text)).GetComponent<Text>();
+            report.DailyReportTextUI = MakeUI("DailyReportText", canvas, 0, -200, 800, 800, typeof(Text)).GetComponent<Text>();
             MakeUI("Writing", canvas, 0, 800, 600, 100, typeof(LocalizedText)).GetComponent<LocalizedText>().key = "daily_report_1";
 
             GameObject dialog = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/StageDialog"), canvas);
@@ -242,6 +246,9 @@ namespace Player
         static void BuildEnding(Transform canvas)
         {
             BuildGameManager(canvas, 25, "EndingScreen");
+            GameObject loading = Make("LoadingIndicator", canvas);
+            GameObject indicator = MakeUI("Indicator", loading.transform, 0, 0, 200, 200, typeof(Image), typeof(Loading));
+            indicator.SetActive(false);
         }
     }
 }

@@ -272,6 +272,7 @@ public class AdManager : MonoBehaviour
             {
                 i.enabled = true;
             }
+            caracolu.GetComponentInChildren<Button>().onClick.RemoveAllListeners();
             caracolu.GetComponentInChildren<Button>().onClick.AddListener(Camera.main.GetComponent<Utility>().OpenUrlCaracolu);
         }
         else
@@ -339,6 +340,7 @@ public class AdManager : MonoBehaviour
 
     public void LoadBanner()
     {
+        HideBanner();
         bannerView = new InMobiAds.Api.BannerAd("YOUR_INMOBI_BANNER_PLACEMENT_ID", (int)Utility.ConvertPixelDp(Screen.width, true), GetAdbannerHeightDp(), (int)AdPositionType.TOP_CENTER);
         bannerView.OnAdLoadFailed += HandleAdLoadFailed;
         bannerView.LoadAd();

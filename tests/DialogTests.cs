@@ -1,4 +1,4 @@
-// Tests of dialogs pausing and resuming the stage (J21).
+// Tests of dialogs (J21): they pause and resume the stage and cover the buttons under them.
 using Player;
 using UnityEngine;
 using Xunit;
@@ -37,5 +37,17 @@ public class DialogTests : GameTest
 
         Host.Click("MenuDialog(Clone)/Close");
         Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
+    public void AButtonUnderAnOpenDialogIsNeitherListedNorPressed()
+    {
+        Start("StageSelect");
+        Host.Click("StageButton(Clone)#1");
+        Assert.Equal("StageButton(Clone)#1 is covered by Title", Assert.Throws<System.ArgumentException>(() => Host.Click("StageButton(Clone)#1")).Message);
+        Assert.DoesNotContain("StageButton", Host.Show());
+
+        Host.Click("StageDialog(Clone)/Back");
+        Assert.Contains("StageButton", Host.Show());
     }
 }
