@@ -219,9 +219,14 @@ namespace Player
             bgm.transform.localScale = Vector3.zero;
             bgm.AddComponent<BoxCollider2D>().enabled = false;
 
+            BuildLoadingIndicator(canvas);
+        }
+
+        /// <summary>The indicator ShareSNS shows while a tweet's image downloads.</summary>
+        static void BuildLoadingIndicator(Transform canvas)
+        {
             GameObject loading = Make("LoadingIndicator", canvas);
-            GameObject indicator = MakeUI("Indicator", loading.transform, 0, 0, 200, 200, typeof(Image), typeof(Loading));
-            indicator.SetActive(false);
+            MakeUI("Indicator", loading.transform, 0, 0, 200, 200, typeof(Image), typeof(Loading)).SetActive(false);
         }
 
         static void BuildDailyReport(Transform canvas)
@@ -246,9 +251,7 @@ namespace Player
         static void BuildEnding(Transform canvas)
         {
             BuildGameManager(canvas, 25, "EndingScreen");
-            GameObject loading = Make("LoadingIndicator", canvas);
-            GameObject indicator = MakeUI("Indicator", loading.transform, 0, 0, 200, 200, typeof(Image), typeof(Loading));
-            indicator.SetActive(false);
+            BuildLoadingIndicator(canvas);
         }
     }
 }
