@@ -36,8 +36,8 @@ namespace Player
         }
 
         /// <summary>
-        /// Runs a second and a half of frames, then on while a scene change, a fade, a dialog's slide
-        /// or clip or a "Waiting" event is under way, for at most ten seconds.
+        /// Runs a second and a half of frames, then on while a scene change, a new object's Start, a
+        /// fade, a dialog's slide or clip or a "Waiting" event is under way, for at most ten seconds.
         /// </summary>
         public static void Settle()
         {
@@ -47,7 +47,7 @@ namespace Player
 
         static bool Busy()
         {
-            if (EngineLoop.SceneLoadPending || GameObject.Find("FadeScreen(Clone)") != null) return true;
+            if (EngineLoop.SceneLoadPending || EngineLoop.StartPending || GameObject.Find("FadeScreen(Clone)") != null) return true;
             foreach (DialogController dialog in FindAll<DialogController>())
             {
                 Animator animator = dialog.GetComponent<Animator>();
@@ -116,27 +116,52 @@ namespace Player
             Settle();
         }
 
-        /// <summary>A click through the event system on a Button found by name or path, refused when another object covers it.</summary>
+        /// <summary>A click through the event system on a Button found by name or path, refused when other objects cover all of it.</summary>
         public static void Click(string path)
         {
             GameObject target = Find(path);
             if (target.GetComponent<Button>() == null) throw new ArgumentException(path + " is not a button");
-            GameObject top = Reached(target);
-            if (top != target) throw new ArgumentException(path + " is covered by " + (top == null ? "nothing" : top.name));
-            Input.PressMouseButton(ScreenPoint(target));
+            Vector3? point = PressPoint(target);
+            if (point == null)
+            {
+                GameObject top = Reached(ScreenPoint(target));
+                throw new ArgumentException(path + " is covered by " + (top == null ? "nothing" : top.name));
+            }
+            Input.PressMouseButton(point.Value);
             PointerEventData pointer = new PointerEventData(EventSystem.current);
+            pointer.position = point.Value;
             ExecuteEvents.Execute<IPointerClickHandler>(target, pointer, (handler, data) => handler.OnPointerClick((PointerEventData)data));
             Settle();
         }
 
         /// <summary>
-        /// What a tap at the object's point reaches, as UnitTestCommon clicks: the topmost raycast
+        /// A screen point of the button's rectangle where a tap reaches it: its centre first, else
+        /// the points of a 9 by 9 grid over it that lie on the screen; null when others cover them all.
+        /// </summary>
+        static Vector3? PressPoint(GameObject go)
+        {
+            Vector3[] corners = new Vector3[4];
+            ((RectTransform)go.transform).GetWorldCorners(corners);
+            for (int step = 0; step < 81; step++)
+            {
+                int cell = (step + 40) % 81;
+                float x = corners[0].x + (corners[2].x - corners[0].x) * (cell % 9 + 0.5f) / 9;
+                float y = corners[0].y + (corners[2].y - corners[0].y) * (cell / 9 + 0.5f) / 9;
+                Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, corners[0].z));
+                bool onScreen = point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
+                if ((step == 0 || onScreen) && Reached(point) == go) return point;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// What a tap at the screen point reaches, as UnitTestCommon clicks: the topmost raycast
         /// hit, a graphic inside a button counting as the button.
         /// </summary>
-        static GameObject Reached(GameObject go)
+        static GameObject Reached(Vector3 point)
         {
             PointerEventData pointer = new PointerEventData(EventSystem.current);
-            pointer.position = ScreenPoint(go);
+            pointer.position = point;
             List<RaycastResult> hits = new List<RaycastResult>();
             EventSystem.current.RaycastAll(pointer, hits);
             if (hits.Count == 0) return null;
@@ -198,7 +223,7 @@ namespace Player
                 string path = paths[n++];
                 int count = paths.FindAll(p => p == path).Count;
                 string number = count > 1 ? "#" + paths.GetRange(0, n).FindAll(p => p == path).Count : string.Empty;
-                if (button.interactable && button.enabled && Visible(button.gameObject) && Reached(button.gameObject) == button.gameObject) buttons.Add(path + number);
+                if (button.interactable && button.enabled && Visible(button.gameObject) && PressPoint(button.gameObject) != null) buttons.Add(path + number);
             }
             text.AppendLine("buttons: " + string.Join(", ", buttons));
             List<string> tappable = new List<string>();

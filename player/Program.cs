@@ -41,7 +41,7 @@ namespace Player
                     switch (words[0])
                     {
                         case "tap": Host.Tap(words[1]); break;
-                        case "click": Host.Click(words[1]); break;
+                        case "click": Host.Click(string.Join(" ", words, 1, words.Length - 1)); break;
                         case "drag": Host.Drag(words[1], words[2]); break;
                         case "wait": Host.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                         case "show": Console.Write(Host.Show()); break;

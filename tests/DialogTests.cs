@@ -40,14 +40,16 @@ public class DialogTests : GameTest
     }
 
     [Fact]
-    public void AButtonUnderAnOpenDialogIsNeitherListedNorPressed()
+    public void AButtonUnderAnOpenDialogIsNeitherListedNorPressedButTheFilterBesideItIs()
     {
         Start("StageSelect");
         Host.Click("StageButton(Clone)#1");
         Assert.Equal("StageButton(Clone)#1 is covered by Title", Assert.Throws<System.ArgumentException>(() => Host.Click("StageButton(Clone)#1")).Message);
         Assert.DoesNotContain("StageButton", Host.Show());
+        Assert.Contains("Filter(Clone)", Host.Show());
 
-        Host.Click("StageDialog(Clone)/Back");
+        Host.Click("Filter(Clone)");
+        Assert.True(GameObject.Find("StageDialog(Clone)") == null);
         Assert.Contains("StageButton", Host.Show());
     }
 }

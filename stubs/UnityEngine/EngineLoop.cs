@@ -32,6 +32,12 @@ namespace UnityEngine
             get { return SceneManager.pending.Exists(p => p.Value == null || p.Value.allowSceneActivation); }
         }
 
+        /// <summary>An active object made since the last frame that has not had its Start yet.</summary>
+        public static bool StartPending
+        {
+            get { return startPending.Exists(b => !b.destroyed && b.isActiveAndEnabled); }
+        }
+
         public static void RunFrame()
         {
             Time.BeginFrame();
