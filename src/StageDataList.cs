@@ -9,7 +9,7 @@ public static class StageDataList
         {""id"":102,""fileName"":""s01_door"",""position"":{""x"":2.5,""y"":-3},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}},
         {""id"":103,""fileName"":""s01_chief"",""position"":{""x"":-2.5,""y"":-5},""sortingOrder"":1}],
         ""conditionActionSet"":[
-        {""condition"":[""TAP"",""GameObject2"","""",""2""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""1""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
+        {""condition"":[""TAP"",""GameObject2"","""",""2""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""3""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""3"","""",""Stg1_2"",""20"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""set_flag"",""state"":"""",""parameters"":[""0"","""",""1"",""true""]},{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se011b""]},{""action"":""comment"",""state"":"""",""parameters"":[""1"","""",""Stg1/Stg2/Stg12/Stg19_3"",""10"",""1,1""]}]}]}",
         // stage 2
@@ -31,7 +31,7 @@ public static class StageDataList
         {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""get_item"",""state"":"""",""parameters"":[""0"","""",""37""]},{""action"":""activate_object"",""state"":"""",""parameters"":[""3"","""",""false""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg3_5"",""10"",""1,1""]}]},
         {""condition"":[""DRAG"",""GameObject2"",""Item36"",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg3_7"",""10"",""1,1""]}]},
-        {""condition"":[""DRAG"",""GameObject2"",""Item37"",""0""],""actionList"":[{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""3""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
+        {""condition"":[""DRAG"",""GameObject2"",""Item37"",""0""],""actionList"":[{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 4
         @"{""title"":[""ステージ4_タイトル１"",""ステージ4_タイトル２""],""hint"":[""ステージ4_ヒント１"",""ステージ4_ヒント２"",""ステージ4_ヒント３""],""report"":""ステージ4_日報"",""card"":""Card/Stage4"",""ui"":[
         {""id"":401,""fileName"":""s04_smoker"",""position"":{""x"":0,""y"":2},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}},
@@ -50,7 +50,7 @@ public static class StageDataList
         {""id"":503,""fileName"":""s05_tweet"",""position"":{""x"":0,""y"":-6},""sortingOrder"":1,""text"":""Stg5_245"",""collider"":{""x"":2,""y"":2}}],
         ""conditionActionSet"":[
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""set_flag"",""state"":"""",""parameters"":[""0"","""",""1"",""true""]},{""action"":""settext_object"",""state"":"""",""parameters"":[""1"",""Stg5_12"",""0,0,0,1"",""0,0"",""0.1,40""]},{""action"":""setfont_object"",""state"":"""",""parameters"":[""1"","""",""WorkerGuide"",""center""]}]},
-        {""condition"":[""TAP"",""GameObject3"","""",""2""],""actionList"":[{""action"":""typetext_object"",""state"":"""",""parameters"":[""3"","""",""Stg5_10""]},{""action"":""addtext_object"",""state"":"""",""parameters"":[""3"",""Stg5_212"",""0,0,0,1"",""0,-1.5"",""0.1,30""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""5""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
+        {""condition"":[""TAP"",""GameObject3"","""",""2""],""actionList"":[{""action"":""typetext_object"",""state"":"""",""parameters"":[""3"","""",""Stg5_10""]},{""action"":""addtext_object"",""state"":"""",""parameters"":[""3"",""Stg5_212"",""0,0,0,1"",""0,-1.5"",""0.1,30""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
         {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""3"","""",""Stg5_11"",""10"",""1,1""]}]}]}",
         // stage 6
         @"{""title"":[""ステージ6_タイトル１"",""ステージ6_タイトル２""],""hint"":[""ステージ6_ヒント１"",""ステージ6_ヒント２"",""ステージ6_ヒント３""],""report"":""ステージ6_日報"",""card"":""Card/Stage6"",""ui"":[
@@ -68,7 +68,7 @@ public static class StageDataList
         {""condition"":[""TAP"",""GameObject1"","""",""2""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""1"","""",""Stg7_30"",""10"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""set_flag"",""state"":"""",""parameters"":[""0"","""",""1"",""true""]},{""action"":""get_item"",""state"":"""",""parameters"":[""0"","""",""41""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg7_35"",""10"",""1,1""]}]},
-        {""condition"":[""DRAG"",""GameObject2"",""Item41"",""0""],""actionList"":[{""action"":""comment"",""state"":""NoWait"",""parameters"":[""2"","""",""Stg7_219"",""10"",""1,1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""7""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""11""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
+        {""condition"":[""DRAG"",""GameObject2"",""Item41"",""0""],""actionList"":[{""action"":""comment"",""state"":""NoWait"",""parameters"":[""2"","""",""Stg7_219"",""10"",""1,1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""11""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 8
         @"{""title"":[""ステージ8_タイトル１"",""ステージ8_タイトル２""],""hint"":[""ステージ8_ヒント１"",""ステージ8_ヒント２""],""report"":""ステージ8_日報"",""card"":""Card/Stage8"",""ui"":[
         {""id"":801,""fileName"":""s08_folder"",""position"":{""x"":-2.5,""y"":3},""sortingOrder"":1,""text"":""Stg8_251"",""collider"":{""x"":2,""y"":2}},
@@ -86,14 +86,14 @@ public static class StageDataList
         {""id"":903,""fileName"":""s09_boat"",""position"":{""x"":0,""y"":-6},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}}],
         ""conditionActionSet"":[
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg9_48"",""20"",""1,1""]}]},
-        {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""move_object"",""state"":"""",""parameters"":[""3"",""2"",""1"",""none""]},{""action"":""wait"",""state"":""Waiting"",""parameters"":[""0"","""",""1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""9""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
+        {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""move_object"",""state"":"""",""parameters"":[""3"",""2"",""1"",""none""]},{""action"":""wait"",""state"":""Waiting"",""parameters"":[""0"","""",""1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""5""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 10
         @"{""title"":[""ステージ10_タイトル１"",""ステージ10_タイトル２""],""hint"":[""ステージ10_ヒント１"",""ステージ10_ヒント２"",""ステージ10_ヒント３""],""report"":""ステージ10_日報"",""card"":""Card/Stage10"",""ui"":[
         {""id"":1001,""fileName"":""s10_monitor"",""position"":{""x"":0,""y"":3},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}},
         {""id"":1002,""fileName"":""s10_keyboard"",""position"":{""x"":0,""y"":-4},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}}],
         ""conditionActionSet"":[
         {""condition"":[""INIT"","""","""",""0""],""actionList"":[{""action"":""start_animation_sprite"",""state"":""NoWait"",""parameters"":[""1"","""",""Sparkle""]}]},
-        {""condition"":[""TAP"",""GameObject1"","""",""8""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""10""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
+        {""condition"":[""TAP"",""GameObject1"","""",""8""],""actionList"":[{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se012""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""1"","""",""Stg11/Stg12/Stg20-3_53"",""10"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""set_flag"",""state"":"""",""parameters"":[""0"","""",""3"",""true""]},{""action"":""stop_animation_sprite"",""state"":"""",""parameters"":[""1"",""""]},{""action"":""play_sound"",""state"":"""",""parameters"":[""0"","""",""se011b""]},{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg16_206"",""10"",""1,1""]}]}]}",
         // stage 11
@@ -104,7 +104,7 @@ public static class StageDataList
         {""condition"":[""TAP"",""GameObject1"","""",""2""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""1"","""",""Stg3/Stg11_9"",""10"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""set_flag"",""state"":"""",""parameters"":[""0"","""",""1"",""true""]},{""action"":""get_item"",""state"":"""",""parameters"":[""0"","""",""250""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg11/Stg12/Stg20-3_52"",""10"",""1,1""]}]},
-        {""condition"":[""DRAG"",""GameObject2"",""Item250"",""0""],""actionList"":[{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""11""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
+        {""condition"":[""DRAG"",""GameObject2"",""Item250"",""0""],""actionList"":[{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""7""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 12
         @"{""title"":[""ステージ12_タイトル１"",""ステージ12_タイトル２""],""hint"":[""ステージ12_ヒント１"",""ステージ12_ヒント２""],""report"":""ステージ12_日報"",""card"":""Card/Stage12"",""ui"":[
         {""id"":1201,""fileName"":""s12_arrow_r"",""position"":{""x"":4,""y"":-7},""sortingOrder"":1,""collider"":{""x"":2,""y"":2}},
@@ -192,7 +192,7 @@ public static class StageDataList
         {""id"":1713,""fileName"":""s17_body"",""position"":{""x"":0,""y"":6},""sortingOrder"":1}],
         ""conditionActionSet"":[
         {""condition"":[""INIT"","""","""",""0""],""actionList"":[{""action"":""start_event_sp"",""state"":"""",""parameters"":[""4"",""3"",""25""]},{""action"":""start_event_sp"",""state"":"""",""parameters"":[""2"",""1"",""25""]}]},
-        {""condition"":[""FLAG_CHANGE"","""","""",""2684357120""],""actionList"":[{""action"":""comment"",""state"":""NoWait"",""parameters"":[""13"","""",""Stg17_123"",""10"",""1,1""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
+        {""condition"":[""FLAG_CHANGE"","""","""",""2684357120""],""actionList"":[{""action"":""comment"",""state"":""NoWait"",""parameters"":[""13"","""",""Stg17_123"",""10"",""1,1""]},{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""9""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]},
         {""condition"":[""TAP"",""GameObject8"","""",""0""],""actionList"":[{""action"":""start_event_sp"",""state"":"""",""parameters"":[""4"",""8"",""18""]}]},
         {""condition"":[""TAP"",""GameObject12"","""",""0""],""actionList"":[{""action"":""start_event_sp"",""state"":"""",""parameters"":[""4"",""12"",""17""]}]},
         {""condition"":[""TAP"",""GameObject7"","""",""0""],""actionList"":[{""action"":""start_event_sp"",""state"":"""",""parameters"":[""3"",""7"",""20""]}]},
@@ -250,7 +250,7 @@ public static class StageDataList
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""1"","""",""Stg20-3_68"",""10"",""1,1""]}]},
         {""condition"":[""TAP"",""GameObject3"","""",""0""],""actionList"":[{""action"":""get_item"",""state"":"""",""parameters"":[""0"","""",""241""]},{""action"":""activate_object"",""state"":"""",""parameters"":[""3"","""",""false""]}]},
         {""condition"":[""TAP"",""GameObject2"","""",""0""],""actionList"":[{""action"":""comment"",""state"":"""",""parameters"":[""2"","""",""Stg20-1/Stg20-2/Stg20-3_66"",""10"",""1,1""]}]},
-        {""condition"":[""DRAG"",""GameObject2"",""Item241"",""0""],""actionList"":[{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
+        {""condition"":[""DRAG"",""GameObject2"",""Item241"",""0""],""actionList"":[{""action"":""get_chara"",""state"":"""",""parameters"":[""0"","""",""10""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}",
         // stage 23
         @"{""title"":[""ステージ23_タイトル１"",""ステージ23_タイトル２""],""hint"":[""ステージ23_ヒント１"",""ステージ23_ヒント２""],""report"":""ステージ23_日報"",""card"":""Card/Stage23"",""ui"":[
         {""id"":2301,""fileName"":""s23_president"",""position"":{""x"":0,""y"":3},""sortingOrder"":1},
@@ -283,7 +283,7 @@ public static class StageDataList
         {""condition"":[""TAP"",""GameObject1"","""",""0""],""actionList"":[{""action"":""stop_animation_sp"",""state"":"""",""parameters"":[""1"","""",""StaffRollCanvas""]},{""action"":""result"",""state"":"""",""parameters"":[""0"","""",""true"",""voice_clear""]}]}]}"
     };
 
-    // items, then stage 17's digits 0..9
+    // items, then stage 17's digits 0..9 and stage 14's muffler image
     public static readonly string ITEMS_DATA_JSON =
         @"{""ui"":[
         {""id"":3,""fileName"":""item3"",""collider"":{""x"":1,""y"":1}},
@@ -295,7 +295,6 @@ public static class StageDataList
         {""id"":250,""fileName"":""item250"",""collider"":{""x"":1,""y"":1}},
         {""id"":251,""fileName"":""item251"",""collider"":{""x"":1,""y"":1}},
         {""id"":252,""fileName"":""item252"",""collider"":{""x"":1,""y"":1}},
-        {""id"":1405,""fileName"":""s14_muffler_dots""},
         {""id"":355,""fileName"":""s17_num0""},
         {""id"":356,""fileName"":""s17_num1""},
         {""id"":357,""fileName"":""s17_num2""},
@@ -305,7 +304,8 @@ public static class StageDataList
         {""id"":361,""fileName"":""s17_num6""},
         {""id"":362,""fileName"":""s17_num7""},
         {""id"":363,""fileName"":""s17_num8""},
-        {""id"":364,""fileName"":""s17_num9""}]}";
+        {""id"":364,""fileName"":""s17_num9""},
+        {""id"":1405,""fileName"":""s14_muffler_dots""}]}";
 
     public static readonly string[] CHARACTERS_DATA_JSON =
     {

@@ -126,29 +126,29 @@ public class StageTests : GameTest
     [Fact]
     public void TwoWorkersFoundInOneStageTakeTheSecondAndThirdIcons()
     {
-        StartStage(7);
+        Seed("ShowTutorial", 1);
+        StartStage(1);
         Host.Tap("GameObject1");
-        Host.Click("ItemDialog(Clone)/Close");
-        Host.Drag("Item41", "GameObject2");
+        Host.Tap("GameObject2");
         Assert.False(Host.Find("ClearDialog(Clone)").transform.Find("NewWorker1").gameObject.activeSelf);
-        Assert.Equal("icon7", Get<Image>("ClearDialog(Clone)/NewWorker2").sprite.name);
-        Assert.Equal("icon11", Get<Image>("ClearDialog(Clone)/NewWorker3").sprite.name);
+        Assert.Equal("icon1", Get<Image>("ClearDialog(Clone)/NewWorker2").sprite.name);
+        Assert.Equal("icon3", Get<Image>("ClearDialog(Clone)/NewWorker3").sprite.name);
     }
 
     [Fact]
     public void AClearSavesTheStageAndShowsTheNewWorkerWhichOpensTheGuide()
     {
-        Seed("ShowTutorial", 1);
         Seed("ShowTutorialWorker", 1);
-        StartStage(1);
+        StartStage(7);
         Host.Tap("GameObject1");
-        Host.Tap("GameObject2");
-        Assert.Equal(1, PlayerPrefs.GetInt("ClearStage"));
-        Assert.Equal((int)StageDataManager.WORKER_STATUS.NEW, PlayerPrefs.GetInt("WorkerState1"));
-        Assert.Equal("icon1", Get<Image>("ClearDialog(Clone)/NewWorker1").sprite.name);
+        Host.Click("ItemDialog(Clone)/Close");
+        Host.Drag("Item41", "GameObject2");
+        Assert.Equal(7, PlayerPrefs.GetInt("ClearStage"));
+        Assert.Equal((int)StageDataManager.WORKER_STATUS.NEW, PlayerPrefs.GetInt("WorkerState11"));
+        Assert.Equal("icon11", Get<Image>("ClearDialog(Clone)/NewWorker1").sprite.name);
 
         Host.Click("ClearDialog(Clone)/NewWorker1");
-        Assert.Equal(StageDataManager.GetCharacterData(1).name, Get<Text>("WorkerDialog(Clone)/Name").text);
+        Assert.Equal(StageDataManager.GetCharacterData(11).name, Get<Text>("WorkerDialog(Clone)/Name").text);
         Assert.False(Host.Find("WorkerDialog(Clone)").transform.Find("RightGroup").gameObject.activeSelf);
     }
 
