@@ -136,7 +136,7 @@ namespace Player
 
         /// <summary>
         /// A screen point of the button's rectangle where a tap reaches it: its centre first, else
-        /// the points of a 9 by 9 grid over it that lie on the screen; null when others cover them all.
+        /// the points of a 9 by 9 grid over it; null when others cover them all.
         /// </summary>
         static Vector3? PressPoint(GameObject go)
         {
@@ -148,8 +148,7 @@ namespace Player
                 float x = corners[0].x + (corners[2].x - corners[0].x) * (cell % 9 + 0.5f) / 9;
                 float y = corners[0].y + (corners[2].y - corners[0].y) * (cell / 9 + 0.5f) / 9;
                 Vector3 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, corners[0].z));
-                bool onScreen = point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
-                if ((step == 0 || onScreen) && Reached(point) == go) return point;
+                if (Reached(point) == go) return point;
             }
             return null;
         }

@@ -213,7 +213,7 @@ namespace Player
             manager.ItemListMgr = items;
 
             DialogBuilder builder = manager.DialogBldr;
-            MakeButton("MenuButton", canvas, 420, 880, "button_Menu_1", () => builder.StartDialog());
+            MakeButton("MenuButton", canvas, 390, 880, "button_Menu_1", () => builder.StartDialog());
             GameObject bgm = Make("BGMButton", manager.transform, typeof(SpriteRenderer), typeof(GameElementController));
             bgm.tag = "ChildOfDialog";
             bgm.transform.localScale = Vector3.zero;
