@@ -431,6 +431,7 @@ public class AdManager : MonoBehaviour
         Maio.OnClosedAd -= OnClosedAdMaio;
         Maio.OnFailed -= OnFailedMaio;
         SceneManager.sceneLoaded -= OnSceneLoaded;
+        RemoteSettings.Updated -= RemoteSettingsUpdated;
         if (AdFrameRectangle != null)
         {
             Destroy(AdFrameRectangle);

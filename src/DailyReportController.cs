@@ -55,11 +55,11 @@ public class DailyReportController : MonoBehaviour
         {
             Counter++;
         }
-        // If no advert is ready, Counter keeps growing past the interval and this check is not met
+        // If no advert is ready, Counter keeps growing past the interval and the next report checks
         // again.
-        if (Counter == AdManager.AdFrequencyInterstitial)
+        if (Counter >= AdManager.AdFrequencyInterstitial)
         {
-            ShowAd = AdMgr.IsReadyInterstitialAd();
+            ShowAd = AdMgr != null && AdMgr.IsReadyInterstitialAd();
             if (ShowAd)
             {
                 Counter = 0;
@@ -87,7 +87,7 @@ public class DailyReportController : MonoBehaviour
             return;
         }
         // While the full-screen advert is showing, the typing timer stays frozen.
-        if(AdMgr.IsShowing)
+        if(AdMgr != null && AdMgr.IsShowing)
         {
             return;
         }
@@ -97,6 +97,7 @@ public class DailyReportController : MonoBehaviour
         {
             Transition.ShowTransition();
             hasStarted = true;
+            return;
         }
         // Unscaled time keeps the typing going even when Time.timeScale is 0.
         TotalTime += Time.unscaledDeltaTime;

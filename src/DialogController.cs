@@ -27,6 +27,8 @@ public class DialogController : MonoBehaviour {
     Vector3 CurrentPos;
 
     public AdManager AdMgr;
+    AudioSource LoweredBGM;
+    Texture2D ScreenShot;
 
     public List<GameObject> Filter = new List<GameObject>();
 
@@ -315,7 +317,7 @@ public class DialogController : MonoBehaviour {
         ImageArea[0].SetActive(false);
         Filter[0].SetActive(false);
         yield return new WaitForEndOfFrame();
-        var ScreenShot = new Texture2D(Screen.width, Screen.height);
+        ScreenShot = new Texture2D(Screen.width, Screen.height);
         ScreenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         ScreenShot.Apply();
         Vector2 size = ImageArea[1].GetComponent<RectTransform>().sizeDelta;
@@ -542,7 +544,8 @@ public class DialogController : MonoBehaviour {
 
     /// <summary>
     /// The music on DontDestroyObject is lowered to 0.1 for 0.2 s before the voice plays. It is set
-    /// back to Utility.BGM_volume 0.5 s after the clip ends. A missing clip does nothing.
+    /// back to Utility.BGM_volume 0.5 s after the clip ends, or when the dialog is destroyed before
+    /// that. A missing clip does nothing.
     /// </summary>
     IEnumerator PlaySound(AudioClip clip, float volume)
     {
@@ -559,6 +562,7 @@ public class DialogController : MonoBehaviour {
 
         if (audio != null)
         {
+            LoweredBGM = audio;
             audio.volume = 0.1f;
             yield return new WaitForSecondsRealtime(0.2f);
         }
@@ -568,6 +572,7 @@ public class DialogController : MonoBehaviour {
         {
             yield return new WaitForSecondsRealtime(clip.length + 0.5f);
             audio.volume = Utility.BGM_volume;
+            LoweredBGM = null;
         }
     }
 
@@ -809,6 +814,16 @@ public class DialogController : MonoBehaviour {
         if (HideRectangleBanner)
         {
             AdMgr.ShowRectangle();
+        }
+
+        if (LoweredBGM != null)
+        {
+            LoweredBGM.volume = Utility.BGM_volume;
+        }
+
+        if (ScreenShot != null)
+        {
+            Destroy(ScreenShot);
         }
 
         // This also destroys the FilterObject made in Awake, which was not placed under this

@@ -193,8 +193,9 @@ public class GameElementController : MonoBehaviour
         {
             // Children whose names contain "GameObject" are moved out and hidden so they outlive
             // the comment bubble.
-            foreach (Transform item in transform)
+            for (int i = transform.childCount - 1; i >= 0; i--)
             {
+                Transform item = transform.GetChild(i);
                 if (item.gameObject.name.Contains("GameObject"))
                 {
                     item.SetParent(transform.parent,false);
@@ -222,7 +223,7 @@ public class GameElementController : MonoBehaviour
         }
 
         //テキスト表示に関しての処理
-        TextMesh textMesh = GetComponentInChildren<TextMesh>();
+        TextMesh textMesh = GetComponentInChildren<TextMesh>(true);
         textMesh.text = text;
         textMesh.gameObject.SetActive(true);
         // The text mesh draws one sorting step above this element's sprite so the text is never

@@ -100,7 +100,7 @@ public class GameManager : MonoBehaviour
 		// Cleared on every stage start.
 		StageDataManager.NewWorkerList.Clear();
 
-		StartTime = 0.0f;
+		StartTime = Time.time;
 	}
 
 	void OnDestroy()

@@ -119,7 +119,7 @@ public class HintController : DialogController
         // Null when the ad was ready at start, so there is no button to re-enable.
         if (DisableFilter != null)
         {
-            DisableFilter.transform.parent.gameObject.GetComponent<Button>().interactable = true;
+            DisableFilter.transform.parent.gameObject.GetComponentInChildren<Button>().interactable = true;
 
             Destroy(DisableFilter);
         }

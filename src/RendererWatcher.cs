@@ -247,11 +247,11 @@ public class RendererWatcher : MonoBehaviour
         string objectName = objectDataList[0];
         float objectPos = float.Parse(objectDataList[1]);
 
-        GameObject foundObject = GameObject.Find(objectName);
         float waittime = 0.0f;
         while(waittime < LimitTime)
         {
-            if(foundObject.transform.position.x <= objectPos)
+            GameObject foundObject = GameObject.Find(objectName);
+            if(foundObject != null && foundObject.transform.position.x <= objectPos)
             {
                 Result = true;
                 break;
@@ -309,6 +309,7 @@ public class RendererWatcher : MonoBehaviour
             ScreenShot.Apply();
 
             Color[] currentTexture = ScreenShot.GetPixels();
+            Destroy(ScreenShot);
             // The first capture only sets the baseline, so at least two iterations are needed to
             // succeed.
             if (preTexture != null)

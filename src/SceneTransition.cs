@@ -247,7 +247,7 @@ public class SceneTransition : MonoBehaviour
         screenTop.fillAmount = 1.0f;
         screenBottom.fillAmount = 1.0f;
         barTop.localEulerAngles = new Vector3(0, 0, 90);
-        barBottom.localEulerAngles = new Vector3(0, 0, 0);
+        barBottom.localEulerAngles = new Vector3(0, 0, 270);
     }
 
     // SEがScene切り替えでとまるのを防ぐための部分
@@ -259,12 +259,13 @@ public class SceneTransition : MonoBehaviour
 
         audio.PlayOneShot(clip);
         yield return new WaitForSecondsRealtime(clip.length);
-        // Destroys the object only if the transition has already ended. Otherwise ShowTransition
-        // is still running.
-        if (!Utility.InTransition)
+        // Waits for the transition to end, since ShowTransition leaves this object to be destroyed
+        // here.
+        while (Utility.InTransition)
         {
-            Destroy(gameObject);
+            yield return null;
         }
+        Destroy(gameObject);
     }
 
     /// <summary>

@@ -121,6 +121,10 @@ public class ShareSNS : MonoBehaviour
         if (isTwitter)
         {
             //前回取得処理が終わってなかったら消す
+            if (PostTwitterCoroutine != null)
+            {
+                StopCoroutine(PostTwitterCoroutine);
+            }
             PostTwitterCoroutine = null;
 
             //ツイート処理（通常）
@@ -234,6 +238,12 @@ public class ShareSNS : MonoBehaviour
                 break;
             }
             yield return null;
+        }
+
+        // A failed download posts without an image, as after the timeout.
+        if (!string.IsNullOrEmpty(imageWWW.error))
+        {
+            imagePath = null;
         }
         
         if(imagePath != null)

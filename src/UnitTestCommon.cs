@@ -172,6 +172,10 @@ public class UnitTestCommon : MonoBehaviour
     {
         Debug.Log("(UnitTest)Drag " + objectName[0] + " to " + objectName[1]);
 
+        if (GameObject.Find("GameManager") == null)
+        {
+            return null;
+        }
         GameManager gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         if ((Time.timeScale == 0) || (gameManager.EventState == "Waiting") || !(gameManager.TouchEventAcceptable))
         {

@@ -443,11 +443,12 @@ public class UnitTestInUnity : MonoBehaviour
 
                 //ログフォルダ内の対象ファイル削除
                 string logPath = UnitTestCommon.FolderPath + "Log/";
-                deleteFileList.AddRange(Directory.GetFiles(logPath, testSet.TestNo + "*"));
+                deleteFileList.AddRange(Directory.GetFiles(logPath, testSet.TestNo + "-*"));
 
                 //結果フォルダ内の対象ファイル削除
                 string resultPath = UnitTestCommon.FolderPath + "Results/";
-                deleteFileList.AddRange(Directory.GetFiles(resultPath, testSet.TestNo + "*"));
+                deleteFileList.AddRange(Directory.GetFiles(resultPath, testSet.TestNo + "-*"));
+                deleteFileList.AddRange(Directory.GetFiles(resultPath, testSet.TestNo + ".*"));
 
                 foreach (string deleteFilePath in deleteFileList)
                 {

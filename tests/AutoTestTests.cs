@@ -27,5 +27,11 @@ public class AutoTestTests : GameTest
         Assert.DoesNotContain("-NG", results);
         Assert.True(File.Exists(Path.Combine(root, "Android1080x1920", "Results", "3-OK.txt")));
         Assert.NotEmpty(Directory.GetFiles(Path.Combine(root, "Android1080x1920", "Log")));
+
+        // A second run clears each case's old files as the case starts, and not those of case 10 as
+        // case 1 starts.
+        Host.Start(DataPath, SystemLanguage.Japanese, true);
+        Assert.True(File.Exists(Path.Combine(root, "Android1080x1920", "Results", "10.png")));
+        Assert.NotEmpty(Directory.GetFiles(Path.Combine(root, "Android1080x1920", "Log"), "10-*"));
     }
 }

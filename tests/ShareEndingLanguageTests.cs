@@ -40,7 +40,7 @@ public class ShareEndingLanguageTests : GameTest
             Host.Click("ShareDialogCanvas(Clone)/Content/Twitter");
             Host.Wait(3);
         });
-        Assert.Contains("[SocialWorker] Twitter", tweet);
+        Assert.Contains("[SocialWorker] Twitter image=none", tweet);
         Assert.Contains(StageDataManager.GetStageText(StageDataManager.DATA_INDEX.TITLE) + "\nhttp://escape-app.example/app/escape/", tweet);
         Assert.False(Host.Find("LoadingIndicator").transform.Find("Indicator").gameObject.activeSelf);
     }

@@ -55,6 +55,13 @@ public class StageTests : GameTest
         Host.Wait(22);
         Assert.NotNull(GameObject.Find("ClearDialog(Clone)"));
         Assert.Null(GameObject.Find("GameOverDialog(Clone)"));
+
+        AudioSource music = Get<AudioSource>("DontDestroyObject");
+        Get<DialogController>("ClearDialog(Clone)").OnCharacterAppeared();
+        EngineLoop.RunFrame();
+        Assert.Equal(0.1f, music.volume);
+        Host.Click("ClearDialog(Clone)/Buttons/Next");
+        Assert.Equal(Utility.BGM_volume, music.volume);
     }
 
     [Fact]

@@ -30,6 +30,7 @@ namespace UnityEngine
         public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { T[] all = gameObjectValue.GetComponentsInChildren<T>(includeInactive); return all.Length > 0 ? all[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
         public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
     }

@@ -257,6 +257,7 @@ namespace UnityEngine
                 DestroyComponent(c);
                 c.gameObject.ComponentList.Remove(c);
             }
+            if (c == null) obj.destroyed = true;
         }
 
         static void DestroyComponent(Component component)

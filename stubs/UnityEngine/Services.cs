@@ -64,6 +64,8 @@ namespace UnityEngine
         public bool isDone { get { return ((IAsyncResult)request).AsyncWaitHandle.WaitOne(); } }
 
         public byte[] bytes { get { return request.IsCompletedSuccessfully ? request.Result : new byte[0]; } }
+
+        public string error { get { return request.IsFaulted ? request.Exception.GetBaseException().Message : request.IsCanceled ? "Request timeout" : null; } }
     }
 
     /// <summary>Only the device's auto-test helper class, com.zalrito.autotest.AutoTestUtility.</summary>
