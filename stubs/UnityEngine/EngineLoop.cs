@@ -257,7 +257,6 @@ namespace UnityEngine
                 DestroyComponent(c);
                 c.gameObject.ComponentList.Remove(c);
             }
-            if (c == null) obj.destroyed = true;
         }
 
         static void DestroyComponent(Component component)
