@@ -38,7 +38,7 @@ public class ButtonController : MonoBehaviour {
 
     public void OnClickWorkerButton()
     {
-        DialogBlder.StartDialog(0, ButtonValue);
+        DialogBlder.StartDialog(DialogBuilder.DIALOG_INDEX_DEFAULT, ButtonValue);
         // The VIEW state is saved under "WorkerState" plus ButtonValue, and the label is hidden to
         // match it.
         PlayerPrefs.SetInt("WorkerState" + ButtonValue, (int)StageDataManager.WORKER_STATUS.VIEW);

@@ -867,7 +867,7 @@ public class DialogController : MonoBehaviour {
         // Worker icon sprites are named "icon" plus a number, and that number is parsed as the
         // worker index. Any other name makes int.Parse throw.
         string keyReplaced = str.Substring("icon".Length, str.Length - "icon".Length);
-        var obj = DialogBuilder.StartDialog(9, int.Parse(keyReplaced));
+        var obj = DialogBuilder.StartDialog(DialogBuilder.DIALOG_INDEX_WORKER_LIST, int.Parse(keyReplaced));
         DialogController controller = obj.GetComponent<DialogController>();
         // The opened worker dialog is given this button's "IconNewLabel" child as its
         // ImageArea[2].
@@ -896,7 +896,7 @@ public class DialogController : MonoBehaviour {
         //店舗でリトライしようとした場合
         if (buttonName == "NotClearRetry" && StageDataManager.SelectedStageNum >= 22)
         {
-            StartDialog(12);
+            StartDialog(DialogBuilder.DIALOG_INDEX_CONTINUE);
             AdMgr.HideRectangle();
             return;
         }

@@ -74,13 +74,13 @@ public class GameManager : MonoBehaviour
 		case 1:
 			if(PlayerPrefs.GetInt("ShowTutorial", 0) == 0)
 			{
-				DialogBldr.StartDialog(7);
+				DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_TUTORIAL);
 			}
 			break;
 		case 4:
 			if(PlayerPrefs.GetInt("ShowTutorialMove", 0) == 0)
 			{
-				DialogBldr.StartDialog(14);
+				DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_TUTORIAL_MOVE);
 				// The flag is saved immediately, so the move tutorial shows only once, even if the
 				// stage is left early.
 				PlayerPrefs.SetInt("ShowTutorialMove", 1);
@@ -291,12 +291,12 @@ public class GameManager : MonoBehaviour
 				bool itemGet = ItemListMgr.SetItem(id);
 				if(itemGet)
 				{
-					DialogBldr.StartDialog(5, id);
+					DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_ITEM, id);
 					GetComponent<AudioSource>().PlayOneShot(AudioList["item_get"]);
 				}
 				else
 				{
-					DialogBldr.StartDialog(11);
+					DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_ITEM_DISABLE);
 					// When the item cannot be added, every pending action of this event is
 					// dropped, so nothing after get_item runs.
 					ActionList.Clear();
@@ -415,7 +415,7 @@ public class GameManager : MonoBehaviour
 						// Stages 20 to 22 chain directly into the next stage without a result
 						// dialog.
 						StageDataManager.SelectedStageNum += 1;
-						Utility.LoadSceneStatic("MainStage", 1);
+						Utility.LoadSceneStatic("MainStage", SceneTransition.TRANS_ROLLING);
 						break;
 
 					case 23:
@@ -423,17 +423,17 @@ public class GameManager : MonoBehaviour
 						break;
 
 					case 25:
-						DialogBldr.StartDialog(0, actionSet.parameters[3]);
+						DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_DEFAULT, actionSet.parameters[3]);
 						break;
 
 					default:
-						DialogBldr.StartDialog(1, actionSet.parameters[3]);
+						DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_CLEAR, actionSet.parameters[3]);
 						break;
 					}
 				}
 				else
 				{
-					DialogBldr.StartDialog(2, actionSet.parameters[3]);
+					DialogBldr.StartDialog(DialogBuilder.DIALOG_INDEX_GAME_OVER, actionSet.parameters[3]);
 				}
 				break;
 

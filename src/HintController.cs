@@ -73,7 +73,7 @@ public class HintController : DialogController
         //スキップされなかったら
         if (skipped == false)
         {
-            Utility.LoadSceneStatic("MainStage", 1);
+            Utility.LoadSceneStatic("MainStage", SceneTransition.TRANS_ROLLING);
         }
         else
         {

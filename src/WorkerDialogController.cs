@@ -40,14 +40,14 @@ public class WorkerDialogController : StageHintController
                 float progress = PlayerPrefs.GetFloat("WorkerProgress", 0);
                 if (progress == 1.0f)
                 {
-                    StartDialog(16);
+                    StartDialog(DialogBuilder.DIALOG_INDEX_WORKER_MAX);
                     PlayerPrefs.SetInt(KEY_SHOW_WORKER_MAX_DIALOG, 1);
                     PlayerPrefs.Save();
                 }
             }
             if (PlayerPrefs.GetInt("ShowTutorialWorker", 0) == 0)
             {
-                StartDialog(13);
+                StartDialog(DialogBuilder.DIALOG_INDEX_TUTORIAL_WORKER);
                 PlayerPrefs.SetInt("ShowTutorialWorker", 1);
                 PlayerPrefs.Save();
             }
