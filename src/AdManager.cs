@@ -138,8 +138,7 @@ public class AdManager : MonoBehaviour
         // canvas units.
         float width = Utility.ConvertPixelDp(GetRectangleSize().Width + 8);
         float height = Utility.ConvertPixelDp(GetRectangleSize().Height + 8);
-        UnityEngine.Vector2 vec = new UnityEngine.Vector2(width, height) * Utility.GetCanvasRatio();
-        return vec;
+        return new UnityEngine.Vector2(width, height) * Utility.GetCanvasRatio();
     }
 
     /// <summary>

@@ -137,7 +137,7 @@ public class DailyReportController : MonoBehaviour
                     {
                         HaveShownAd = true;
                         GameObject prefab = (GameObject)Resources.Load("Prefabs/FadeScreen");
-                        GameObject fadeScreen = GameObject.Instantiate(prefab) as GameObject;
+                        GameObject fadeScreen = GameObject.Instantiate(prefab);
                         prefab = (GameObject)Resources.Load("Prefabs/FilterCanvas");
                         GameObject.Instantiate(prefab,fadeScreen.transform);
                         SpriteRenderer renderer = fadeScreen.GetComponent<SpriteRenderer>();

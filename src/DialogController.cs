@@ -323,7 +323,7 @@ public class DialogController : MonoBehaviour {
         Vector2 size = ImageArea[1].GetComponent<RectTransform>().sizeDelta;
         // This stretches the preview so it keeps the screen's aspect ratio at the area's height.
         // For example, a 1080x1920 screen in a 600x800 area gives 1080/1920*800/600 = 0.75.
-        float scaleX = ScreenShot.width / (float)ScreenShot.height * (float)size.y / size.x; 
+        float scaleX = ScreenShot.width / (float)ScreenShot.height * size.y / size.x; 
         ImageArea[1].GetComponent<RectTransform>().localScale = new Vector2(scaleX, 1.0f);
         ImageArea[1].GetComponent<RawImage>().texture = ScreenShot;
         ImageArea[1].GetComponent<RawImage>().color = Color.white;

@@ -538,7 +538,7 @@ public class GameManager : MonoBehaviour
 				break;
 
 			case "start_animation":
-				System.Collections.Generic.List<StageDataManager.ActionData> actionList = new List<StageDataManager.ActionData>();
+				List<StageDataManager.ActionData> actionList = new List<StageDataManager.ActionData>();
 				// The queued actions are handed to the animation, which runs them when it
 				// finishes; with "NoWait" it gets an empty list and the queue continues.
 				if(EventState != "NoWait")
@@ -558,8 +558,7 @@ public class GameManager : MonoBehaviour
 					parentTransform.SetParent(GameObjectList[move1].transform.parent);
 					parentTransform.localPosition = move1transform.localPosition;
 					parentTransform.localScale = move1transform.localScale;
-					Quaternion move1quater = move1transform.localRotation;
-					parentTransform.localRotation = move1quater;
+					parentTransform.localRotation = move1transform.localRotation;
 					move1transform.SetParent(parentTransform, true);
 				}
 				GameObjectList[move1].GetComponent<Animator>().enabled = true;
@@ -782,8 +781,7 @@ public class GameManager : MonoBehaviour
 					CounterSP++;
 					// The counter is incremented first, so the first call sets flag 11.
 					SetFlags(CounterSP + 10, true);	// 1から始まるように
-					action = (ACTION)System.Enum.Parse(typeof(ACTION), "FLAG_CHANGE");
-					StartEvent(action);
+					StartEvent(ACTION.FLAG_CHANGE);
 					break;
 				case 13:
 					SpriteRenderer renderer = GameObjectList[move1].GetComponent<SpriteRenderer>();
@@ -983,8 +981,7 @@ public class GameManager : MonoBehaviour
 		SetFlags(num[2] + 20, true);
 		SetFlags(num[3] + 30, true);
 		CounterSP = num[0] + num[1] * 10 + num[2] * 100 + num[3] * 1000;
-		ACTION action = (ACTION)System.Enum.Parse(typeof(ACTION), "FLAG_CHANGE");
-		StartEvent(action);
+		StartEvent(ACTION.FLAG_CHANGE);
 	}
 
 	IEnumerator TapEffect(GameObject button)
@@ -1032,8 +1029,7 @@ public class GameManager : MonoBehaviour
 		}
 		transform1.position = transform2.position;
 		transform1.localScale = transform2.lossyScale;
-		Quaternion transform2quater = transform2.localRotation;
-		transform1.localRotation = transform2quater;
+		transform1.localRotation = transform2.localRotation;
 		move1.GetComponent<SpriteRenderer>().sortingOrder = move2.GetComponent<SpriteRenderer>().sortingOrder;
 		move1.GetComponentInChildren<MeshRenderer>().sortingOrder = move1.GetComponent<SpriteRenderer>().sortingOrder + 1;
 	}
@@ -1069,7 +1065,7 @@ public class GameManager : MonoBehaviour
 
 	void SetFlags(int flagNum, bool flagOn)
 	{
-		long orFlag = (long)1 << flagNum;
+		long orFlag = 1L << flagNum;
 		if(flagOn)
 		{
 			EventFlags |= orFlag;
@@ -1233,8 +1229,7 @@ public class GameManager : MonoBehaviour
 		}
 		move1.transform.position = move2.transform.position;
 		move1.transform.localScale = srcScale + additionalScale;
-		Quaternion move2quater = move2.transform.localRotation;
-		move1.transform.localRotation = move2quater;
+		move1.transform.localRotation = move2.transform.localRotation;
 		target[0].GetComponent<SpriteRenderer>().sortingOrder = target[1].GetComponent<SpriteRenderer>().sortingOrder;
 		target[0].GetComponentInChildren<MeshRenderer>().sortingOrder = target[1].GetComponent<SpriteRenderer>().sortingOrder + 1;
 		PostprocessCoroutine("MoveWithScaling", nextActions);
@@ -1400,8 +1395,7 @@ public class GameManager : MonoBehaviour
 		if(BossComment.Count == 0)
 		{
 			SetFlags(1, true);
-			ACTION action = (ACTION)System.Enum.Parse(typeof(ACTION), "FLAG_CHANGE");
-			StartEvent(action);
+			StartEvent(ACTION.FLAG_CHANGE);
 		}
 	}
 

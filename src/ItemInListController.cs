@@ -73,9 +73,7 @@ public class ItemInListController : MonoBehaviour
         foreach (string collider in TriggerItem)
         {
             // Only the first collider that accepts the drag fires an event; the rest are ignored.
-            bool temp = GameMgr.SetEvent(GameManager.ACTION.DRAG, collider, this.gameObject.name, this.gameObject.tag);
-
-            if (temp == true)
+            if (GameMgr.SetEvent(GameManager.ACTION.DRAG, collider, this.gameObject.name, this.gameObject.tag))
             {
                 // Hiding the item frees its slot for ItemListManager.SetItem to reuse.
                 this.gameObject.SetActive(false);

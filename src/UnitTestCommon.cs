@@ -296,7 +296,7 @@ public class UnitTestCommon : MonoBehaviour
         diffImage.SetPixels(resultDiff);
         byte[] data = diffImage.EncodeToPNG();
         File.WriteAllBytes(filePath.Replace(".png", "_diff.png"), data);
-        Debug.Log("(UnitTest)TakeScreenShot " + " " + samePixels + "/" + currentResult.Length + " " + ((float)samePixels / (float)currentResult.Length) * 100 + "%");
+        Debug.Log("(UnitTest)TakeScreenShot " + " " + samePixels + "/" + currentResult.Length + " " + ((float)samePixels / currentResult.Length) * 100 + "%");
     }
     /// <summary>
     /// Converts every Button and Collider2D center in the active scene to screen coordinates for
@@ -343,7 +343,7 @@ public class UnitTestCommon : MonoBehaviour
             Collider2D[] collider2Ds = gameObject.GetComponentsInChildren<Collider2D>();
             foreach (Collider2D collider in collider2Ds)
             {
-                Vector2 worldPosition = (Vector2)collider.bounds.center;
+                Vector2 worldPosition = collider.bounds.center;
                 worldPosition.x -= Camera.main.transform.position.x;
                 Vector2 screenPosition = new Vector2(worldPosition.x * zoomRatio + Screen.width / 2f, worldPosition.y * zoomRatio + Screen.height / 2f);
                 string objName = "Collider:" + collider.name;

@@ -408,9 +408,7 @@ public class UnitTestInUnity : MonoBehaviour
         objectValue += "	TestResultList[folder] = new Object();\n";
         objectValue += "}\n";
 
-        string retValue = constValue + folderValue + folderCategoryValue + objectValue;
-
-        return retValue;
+        return constValue + folderValue + folderCategoryValue + objectValue;
     }
 
     /// <summary>

@@ -78,9 +78,8 @@ public class WorkerDialogController : StageHintController
                 for (int i = 1; i <= StageDataList.CHARACTERS_DATA_JSON.Length; ++i)
                 {
                     StageDataManager.WorkerData wdata = StageDataManager.GetCharacterData(i);
-                    int key = 0;
-                    key = PlayerPrefs.GetInt("WorkerState" + wdata.workerID, 0);
-                    if (key == 1)
+                    int state = PlayerPrefs.GetInt("WorkerState" + wdata.workerID, 0);
+                    if (state == 1)
                     {
                         hintTargetNum = i;
                         break;
