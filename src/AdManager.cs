@@ -329,8 +329,8 @@ public class AdManager : MonoBehaviour
         }
 
         // Example: a canvas ratio of 0.5 gives 300 screen pixels.
-        float adHeightInPixcel = 150 / Utility.GetCanvasRatio();
-        int adHeightInDp = (int)System.Math.Ceiling(Utility.ConvertPixelDp(adHeightInPixcel, true));
+        float adHeightInPixel = 150 / Utility.GetCanvasRatio();
+        int adHeightInDp = (int)System.Math.Ceiling(Utility.ConvertPixelDp(adHeightInPixel, true));
 
         height = System.Math.Max(adHeightInDp, height);
 

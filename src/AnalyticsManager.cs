@@ -74,50 +74,50 @@ public class AnalyticsManager : MonoBehaviour
 
             if (stageNum == 15)
             {
-                int num = 0;
+                int faultCause = 0;
                 if ((flags & 0x10L) != 0)
                 {
-                    num = 2;
+                    faultCause = 2;
                 }
                 else if ((flags & 0x200000L) != 0)
                 {
-                    num = 1;
+                    faultCause = 1;
                 }
                 else if ((flags & 0x400000L) != 0)
                 {
-                    num = 3;
+                    faultCause = 3;
                 }
                 else if ((flags & 0x800000L) != 0)
                 {
-                    num = 4;
+                    faultCause = 4;
                 }
 
-                subData = ":" + num;
+                subData = ":" + faultCause;
             }
             if (stageNum == 18)
             {
-                int num = 0;
+                int faultCause = 0;
                 if ((flags & 0x8000L) != 0)
                 {
-                    num = 5;
+                    faultCause = 5;
                 }
                 else if ((flags & 0x4000L) != 0)
                 {
-                    num = 4;
+                    faultCause = 4;
                 }
                 else if ((flags & 0x2000L) != 0)
                 {
-                    num = 3;
+                    faultCause = 3;
                 }
                 else if ((flags & 0x1000L) != 0)
                 {
-                    num = 2;
+                    faultCause = 2;
                 }
                 else if ((flags & 0x800L) != 0)
                 {
-                    num = 1;
+                    faultCause = 1;
                 }
-                subData = ":" + num;
+                subData = ":" + faultCause;
             }
         }
         string data = "stage" + stageNum.ToString("D2") + subData;

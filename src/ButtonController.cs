@@ -13,12 +13,12 @@ public class ButtonController : MonoBehaviour {
     public GameObject ButtonIllustLocked;
     public GameObject NewLabel;
 
-    DialogBuilder DialogBlder;
+    DialogBuilder DialogBuilder;
 
 	// Use this for initialization
 	void Start () {
 
-        DialogBlder = transform.parent.gameObject.GetComponent<DialogBuilder>();
+        DialogBuilder = transform.parent.gameObject.GetComponent<DialogBuilder>();
 	}
 
     // Update is called once per frame
@@ -33,12 +33,12 @@ public class ButtonController : MonoBehaviour {
 
         // The stage number is stored before the dialog opens.
         StageDataManager.SetStageNum(ButtonValue);
-        DialogBlder.StartDialog();
+        DialogBuilder.StartDialog();
     }
 
     public void OnClickWorkerButton()
     {
-        DialogBlder.StartDialog(DialogBuilder.DIALOG_INDEX_DEFAULT, ButtonValue);
+        DialogBuilder.StartDialog(DialogBuilder.DIALOG_INDEX_DEFAULT, ButtonValue);
         // The VIEW state is saved under "WorkerState" plus ButtonValue, and the label is hidden to
         // match it.
         PlayerPrefs.SetInt("WorkerState" + ButtonValue, (int)StageDataManager.WORKER_STATUS.VIEW);
@@ -48,6 +48,6 @@ public class ButtonController : MonoBehaviour {
 
     public void OnClickWorkerButtonClosed()
     {
-        DialogBlder.StartHintDialog(StageDataManager.HINT_TYPE.CHARACTER, ButtonValue);
+        DialogBuilder.StartHintDialog(StageDataManager.HINT_TYPE.CHARACTER, ButtonValue);
     }
 }

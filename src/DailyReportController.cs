@@ -42,8 +42,8 @@ public class DailyReportController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        var adgame = GameObject.Find("DontDestroyObject");
-        if (adgame != null)
+        var dontDestroyObject = GameObject.Find("DontDestroyObject");
+        if (dontDestroyObject != null)
         {
             AdMgr = GameObject.Find("DontDestroyObject").GetComponent<AdManager>();
         }

@@ -90,14 +90,14 @@ public class DialogController : MonoBehaviour {
                 + "</size></color>\n" + "<color=#4b4b4b><size=60>" + Title + "</size></color>";
 
             // ゲーム画像用データ
-            string str = StageDataManager.GetStageText(StageDataManager.DATA_INDEX.D_REPORT);
+            string reportText = StageDataManager.GetStageText(StageDataManager.DATA_INDEX.D_REPORT);
             // A null report text means the stage has no report card, so the fallback image in
             // ImageArea[1] is shown instead.
-            bool hasImg = str != null;
+            bool hasImg = reportText != null;
             if (hasImg)
             {
                 // レポート本文
-                TextField[1].GetComponent<Text>().text = str;
+                TextField[1].GetComponent<Text>().text = reportText;
                 // 画像
                 string strImage = StageDataManager.GetStageText(StageDataManager.DATA_INDEX.CARD_NAME);
                 ImageArea[0].GetComponent<RawImage>().texture = Resources.Load<Texture>(strImage);
@@ -247,10 +247,10 @@ public class DialogController : MonoBehaviour {
                 if (sceneName == "Title")
                 {
                     ImageArea[2].SetActive(true);
-                    var prefab = GameObject.Find("Comment(Clone)");
-                    if (prefab != null)
+                    var comment = GameObject.Find("Comment(Clone)");
+                    if (comment != null)
                     {
-                        Destroy(prefab);
+                        Destroy(comment);
                     }
                 }
                 else
@@ -863,11 +863,11 @@ public class DialogController : MonoBehaviour {
     {
         Utility.PlayClickSound();
 
-        string str = ButtonComponent[index].image.sprite.name;
+        string iconName = ButtonComponent[index].image.sprite.name;
         // Worker icon sprites are named "icon" plus a number, and that number is parsed as the
         // worker index. Any other name makes int.Parse throw.
-        string keyReplaced = str.Substring("icon".Length, str.Length - "icon".Length);
-        var obj = DialogBuilder.StartDialog(DialogBuilder.DIALOG_INDEX_WORKER_LIST, int.Parse(keyReplaced));
+        string iconNumber = iconName.Substring("icon".Length, iconName.Length - "icon".Length);
+        var obj = DialogBuilder.StartDialog(DialogBuilder.DIALOG_INDEX_WORKER_LIST, int.Parse(iconNumber));
         DialogController controller = obj.GetComponent<DialogController>();
         // The opened worker dialog is given this button's "IconNewLabel" child as its
         // ImageArea[2].

@@ -203,19 +203,19 @@ public class GameManager : MonoBehaviour
 
 			case "settext_object":
 				string text;
-				bool isCommanData;
+				bool isCommonData;
 				// move2 >= 0 copies the text already shown on another object; otherwise parameter
 				// 1 is a text key passed as common data.
 				if(move2 >= 0)
 				{
 					// apply after move_object
 					text = GameObjectList[move2].GetComponentInChildren<TextMesh>().text;
-					isCommanData = false;
+					isCommonData = false;
 				}
 				else
 				{
 					text = actionSet.parameters[1];
-					isCommanData = true;
+					isCommonData = true;
 
 					// switch text corresponding to game progress
 					if(text == "Stg16_201")
@@ -239,7 +239,7 @@ public class GameManager : MonoBehaviour
 						}
 					}
 				}
-				GameObjectList[move1].GetComponent<GameElementController>().SetText(text, isCommanData);
+				GameObjectList[move1].GetComponent<GameElementController>().SetText(text, isCommonData);
 				SetText(GameObjectList[move1].GetComponentInChildren<TextMesh>().gameObject, actionSet);
 				break;
 
@@ -757,8 +757,8 @@ public class GameManager : MonoBehaviour
 						spObject.name = "GameObject" + (12 + i * 2);
 						GameObjectListSP[i * 2 + 1].transform.SetParent(spObject.transform, false);
 					}
-					long desierdFlags = 32768L;
-					if((EventFlags & desierdFlags) == desierdFlags)
+					long desiredFlags = 32768L;
+					if((EventFlags & desiredFlags) == desiredFlags)
 					{
 						SetFlags(1, false);
 					}
@@ -955,32 +955,32 @@ public class GameManager : MonoBehaviour
 		}
 		// Splits CounterSP into four decimal digits and steps one of them with wraparound, without
 		// carrying into the others. Example: 1290, index 1, +1 gives 1200.
-		int[] num = new int[4];
-		num[0] = CounterSP % 10;
-		num[1] = (CounterSP / 10) % 10;
-		num[2] = (CounterSP / 100) % 10;
-		num[3] = (CounterSP / 1000) % 10;
-		num[index] += value;
-		if(num[index] == -1)
+		int[] digits = new int[4];
+		digits[0] = CounterSP % 10;
+		digits[1] = (CounterSP / 10) % 10;
+		digits[2] = (CounterSP / 100) % 10;
+		digits[3] = (CounterSP / 1000) % 10;
+		digits[index] += value;
+		if(digits[index] == -1)
 		{
-			num[index] = 9;
+			digits[index] = 9;
 		}
-		if(num[index] == 10)
+		if(digits[index] == 10)
 		{
-			num[index] = 0;
+			digits[index] = 0;
 		}
-		StageDataManager.UI_Data data = StageDataManager.GetUI_Data(355 + num[index]);
+		StageDataManager.UI_Data data = StageDataManager.GetUI_Data(355 + digits[index]);
 		numberObject.GetComponent<SpriteRenderer>().sprite = Utility.GetResourceSprite("StageData/" + data.fileName);
 
 		// Keeps only bits 48 to 63 of EventFlags and clears bits 0 to 47, which hold the four
 		// digit flag groups (0-9, 10-19, 20-29, 30-39). Flags set in that range by anything else
 		// are cleared too.
 		EventFlags = (EventFlags >> 32 & 0xFFFF0000) << 32;	//数字を再現させる上位ビットを残して初期化
-		SetFlags(num[0], true);
-		SetFlags(num[1] + 10, true);
-		SetFlags(num[2] + 20, true);
-		SetFlags(num[3] + 30, true);
-		CounterSP = num[0] + num[1] * 10 + num[2] * 100 + num[3] * 1000;
+		SetFlags(digits[0], true);
+		SetFlags(digits[1] + 10, true);
+		SetFlags(digits[2] + 20, true);
+		SetFlags(digits[3] + 30, true);
+		CounterSP = digits[0] + digits[1] * 10 + digits[2] * 100 + digits[3] * 1000;
 		StartEvent(ACTION.FLAG_CHANGE);
 	}
 

@@ -288,13 +288,13 @@ public class SceneTransition : MonoBehaviour
         string title1 = StageDataManager.GetStageText(StageDataManager.DATA_INDEX.TITLE1);
         string title2 = StageDataManager.GetStageText(StageDataManager.DATA_INDEX.TITLE2);
 
-        var s = screen.transform.Find("StageTitle").GetComponent<TextMesh>();
+        var stageTitle = screen.transform.Find("StageTitle").GetComponent<TextMesh>();
         // Example: first line is prefix, stage number, full-width space, title1 at size 36; second
         // line is title2 at size 48.
-        s.text = "<color=#dddddd><size=36>" + LanguageManager.Get("UI_143") + StageDataManager.SelectedStageNum + "　" + title1 + "</size></color>\n<color=#ffffff><size=48>" + title2 + "</size></color>";
+        stageTitle.text = "<color=#dddddd><size=36>" + LanguageManager.Get("UI_143") + StageDataManager.SelectedStageNum + "　" + title1 + "</size></color>\n<color=#ffffff><size=48>" + title2 + "</size></color>";
 
         Font font = LanguageManager.GetDefaultFont();
-        s.font = font;
+        stageTitle.font = font;
         // The renderer material must match the font's atlas, or the glyphs render wrong.
         meshRenderer.sharedMaterial = font.material;
 
