@@ -1,4 +1,4 @@
-// Tests of the ads (J18) and analytics (J19) and the rules under them.
+// Tests of the ads and analytics and the rules under them.
 using System.IO;
 using System.Reflection;
 using Player;

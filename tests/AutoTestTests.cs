@@ -1,4 +1,4 @@
-// Test of the game's automatic test run (J22).
+// Test of the game's automatic test run.
 using System.IO;
 using System.Text.RegularExpressions;
 using Player;

@@ -1,4 +1,4 @@
-// Tests of dialogs (J21): they pause and resume the stage and cover the buttons under them.
+// Tests of dialogs: they pause and resume the stage and cover the buttons under them.
 using Player;
 using UnityEngine;
 using Xunit;

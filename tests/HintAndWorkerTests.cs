@@ -1,4 +1,4 @@
-// Tests of stage hints (J10) and the worker guide (J12).
+// Tests of stage hints and the worker guide.
 using Player;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Test of the launch (J1).
+// Test of the launch.
 using Player;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Tests of the settings (J13) and the menu (J15).
+// Tests of the settings and the menu.
 using Player;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Tests of sharing (J14), the ending (J16), languages (J17), banners (J18) and links (J20).
+// Tests of sharing, the ending, languages, banners and links.
 using System.IO;
 using Player;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Tests of the stage list (J3) and the stage card (J4).
+// Tests of the stage list and the stage card.
 using System.Collections.Generic;
 using Player;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Tests of the opening (J2), playing stages (J5-J9), continue (J11) and the rules under them.
+// Tests of the opening, playing stages, continue and the rules under them.
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
