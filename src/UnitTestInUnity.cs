@@ -230,10 +230,10 @@ public class UnitTestInUnity : MonoBehaviour
             File.WriteAllText(filePath + html.name + ".html", html.text);
         }
 
-        string filePath2 = filePath + "js/testresult.js";
-        if (File.Exists(filePath2))
+        string testresultPath = filePath + "js/testresult.js";
+        if (File.Exists(testresultPath))
         {
-            FileStream fileStream = new FileStream(filePath2, FileMode.Open, FileAccess.Read);
+            FileStream fileStream = new FileStream(testresultPath, FileMode.Open, FileAccess.Read);
             StreamReader streamReader = new StreamReader(fileStream);
             while (!streamReader.EndOfStream)
             {
@@ -356,23 +356,23 @@ public class UnitTestInUnity : MonoBehaviour
 
         // FolderPath ends with FolderName + "/", so removing it gives the shared root that holds
         // testcase.js.
-        string filePath3 = UnitTestCommon.FolderPath.Replace(FolderName + "/", string.Empty) + "testcase.js";
-        FileStream fileStream2 = new FileStream(filePath3, FileMode.Open, FileAccess.Read);
-        StreamReader streamReader2 = new StreamReader(fileStream2);
+        string testcasePath = UnitTestCommon.FolderPath.Replace(FolderName + "/", string.Empty) + "testcase.js";
+        FileStream testcaseStream = new FileStream(testcasePath, FileMode.Open, FileAccess.Read);
+        StreamReader testcaseReader = new StreamReader(testcaseStream);
         StringBuilder sb = new StringBuilder();
-        while (!streamReader2.EndOfStream)
+        while (!testcaseReader.EndOfStream)
         {
-            string line = streamReader2.ReadLine();
+            string line = testcaseReader.ReadLine();
             // Drops the previous TestCaseNoListNew line, so the file keeps a single definition.
             if (!line.Contains("TestCaseNoListNew"))
             {
                 sb.AppendLine(line);
             }
         }
-        streamReader2.Close();
-        fileStream2.Close();
+        testcaseReader.Close();
+        testcaseStream.Close();
 
-        StreamWriter testcaseWriter = new StreamWriter(filePath3, false);
+        StreamWriter testcaseWriter = new StreamWriter(testcasePath, false);
 
         testcaseWriter.WriteLine(sb.ToString());
         testcaseWriter.WriteLine("var TestCaseNoListNew = ['" + string.Join("','", TestNoListNew.Distinct().ToArray()) + "'];");
